@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using XP.Hardware.Dmm.Component;
 using System.Collections.Generic;
 using XP.Misc;
 

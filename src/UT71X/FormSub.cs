@@ -444,6 +444,24 @@ namespace UT71X
             }
         }
 
+        /// <summary>
+        /// Writes the rows as a text table: comma-separated for .csv, tab-separated otherwise
+        /// (.xls). Null headers take the grid's header texts, null columns its bound properties.
+        /// </summary>
+        protected void ToExcel(string fileName, List<ChartGridData> datas, List<string> headers, List<string> columns)
+        {
+            var gridColumns = Grid1.Columns.Cast<DataGridViewColumn>();
+            if (headers == null) headers = gridColumns.Select(c => c.HeaderText).ToList();
+            if (columns == null) columns = gridColumns.Select(c => c.DataPropertyName).ToList();
+            string separator = Path.GetExtension(fileName).ToLower() == ".csv" ? "," : "\t";
+            using (var writer = new StreamWriter(fileName, false, Encoding.UTF8))
+            {
+                writer.WriteLine(string.Join(separator, headers));
+                foreach (var d in datas)
+                    writer.WriteLine(string.Join(separator, columns.Select(c => typeof(ChartGridData).GetProperty(c).GetValue(d, null))));
+            }
+        }
+
         #region Command
         protected virtual void btnMeasureMill_Click(object sender, EventArgs e)
         {
@@ -560,8 +578,26 @@ namespace UT71X
         {
             this.Dmm.CmdMeasureFreq();
         }
+        // Default Decimal: 6 for freq, else 2
         protected virtual void btnSourceFreq_Click(object sender, EventArgs e)
         {
+            // Prefills the current reading only when the display is in Freq; otherwise the dialog
+            // starts at 0.
+            double value = 0;
+            if (DisplayData != null && DisplayData.Fun == "Freq")
+            {
+                value = DisplayData.Value;
+            }
+
+            // Accepted range is 0 to 20000.
+            XNumberDialog dlg = new XNumberDialog(value, 0, 20000);
+            dlg.Text = "Source: FREQ";
+            dlg.numericUpDown1.DecimalPlaces = 6;
+            if (dlg.ShowDialog() == DialogResult.OK)
+            {
+                value = dlg.Value;
+                Dmm.CmdSourceFreq(value);
+            }
         }
         
         protected virtual void btnMeasureTC_Click(object sender, EventArgs e)

@@ -7,7 +7,9 @@ namespace UT71X {
 		/// The main entry point for the application.
 		/// </summary>
 		[STAThread]
-		static void Main() {
+		static void Main( string[] args ) {
+			// The one optional argument names the model (UT714, UT715 or UT725).
+			if (args.Length > 0) FormMain.Model = args[0];
 			Application.EnableVisualStyles();
 			// Must run before the first form is created, otherwise it throws.
 			Application.SetCompatibleTextRenderingDefault( false );

@@ -9,7 +9,7 @@ namespace UT71X
     {
         public UT725() : base()
         {
-            this.CurrFunInfos = UT725.FunInfos_UT725;
+            this.CurrFunInfos = this.FunInfos_UT725;
         }
 
         protected override void TakeMeasureCommands()
@@ -75,12 +75,17 @@ namespace UT71X
             if (this.CurrDmmData.Func == "mV")
             {
                 this.commandPump.Add(new XP.Command.Command(Encoding.Default.GetBytes(UT725.CMD_MV_RANGE_Q), true, 500, null), XP.Command.CommandPump.PoolMode.Loop);
+				this.commandPump.Add(new XP.Command.Command(Encoding.Default.GetBytes(UT725.CMD_SOUR_MILL_VAL_Q), true, 500, null), XP.Command.CommandPump.PoolMode.Loop);
+				this.commandPump.Add(new XP.Command.Command(Encoding.Default.GetBytes(UT725.CMD_SOUR_RAMP_Q), true, 500, null), XP.Command.CommandPump.PoolMode.Loop);
             }
             else if (this.CurrDmmData.Func == "V")
             {
+				this.commandPump.Add(new XP.Command.Command(Encoding.Default.GetBytes(UT725.CMD_SOUR_VOLT_VAL_Q), true, 500, null), XP.Command.CommandPump.PoolMode.Loop);
+				this.commandPump.Add(new XP.Command.Command(Encoding.Default.GetBytes(UT725.CMD_SOUR_RAMP_Q), true, 500, null), XP.Command.CommandPump.PoolMode.Loop);
             }
             else if (this.CurrDmmData.Func == RES_STR)
             {
+				this.commandPump.Add(new XP.Command.Command(Encoding.Default.GetBytes(UT725.CMD_SOUR_RES_VAL_Q), true, 500, null), XP.Command.CommandPump.PoolMode.Loop);
             }
             else if (this.CurrDmmData.Func == "TC")
             {
@@ -88,6 +93,8 @@ namespace UT71X
 				this.commandPump.Add(new XP.Command.Command(Encoding.Default.GetBytes(UT725.CMD_TC_SRC_TEMP_Q), true, 500, null), XP.Command.CommandPump.PoolMode.Loop);
 				this.commandPump.Add(new XP.Command.Command(Encoding.Default.GetBytes(UT725.CMD_TC_SRC_COLD_Q), true, 500, null), XP.Command.CommandPump.PoolMode.Loop);
 				this.commandPump.Add(new XP.Command.Command(Encoding.Default.GetBytes(UT725.CMD_TC_SRC_UNIT_Q), true, 500, null), XP.Command.CommandPump.PoolMode.Loop);
+				this.commandPump.Add(new XP.Command.Command(Encoding.Default.GetBytes(UT725.CMD_TC_SRC_VOLT_Q), true, 500, null), XP.Command.CommandPump.PoolMode.Loop);
+				this.commandPump.Add(new XP.Command.Command(Encoding.Default.GetBytes(UT725.CMD_SOUR_RAMP_Q), true, 500, null), XP.Command.CommandPump.PoolMode.Loop);
             }
             else if (this.CurrDmmData.Func == "RTD")
             {
@@ -115,13 +122,19 @@ namespace UT71X
             }
             else if (this.CurrDmmData.Func == "mA")
             {
+				this.commandPump.Add(new XP.Command.Command(Encoding.Default.GetBytes(UT725.CMD_SOUR_MA_VAL_Q), true, 500, null), XP.Command.CommandPump.PoolMode.Loop);
+				this.commandPump.Add(new XP.Command.Command(Encoding.Default.GetBytes(UT725.CMD_SOUR_RAMP_Q), true, 500, null), XP.Command.CommandPump.PoolMode.Loop);
             }
             else if (this.CurrDmmData.Func == "SIM")
             {
+				this.commandPump.Add(new XP.Command.Command(Encoding.Default.GetBytes(UT725.CMD_SOUR_SIM_VAL_Q), true, 500, null), XP.Command.CommandPump.PoolMode.Loop);
+				this.commandPump.Add(new XP.Command.Command(Encoding.Default.GetBytes(UT725.CMD_SOUR_RAMP_Q), true, 500, null), XP.Command.CommandPump.PoolMode.Loop);
             }
             else if (this.CurrDmmData.Func == "Freq")
             {
 				this.commandPump.Add(new XP.Command.Command(Encoding.Default.GetBytes(UT725.CMD_FREQ_RANGE_Q), true, 500, null), XP.Command.CommandPump.PoolMode.Loop);
+				this.commandPump.Add(new XP.Command.Command(Encoding.Default.GetBytes(UT725.CMD_SOUR_FREQ_VAL_Q), true, 500, null), XP.Command.CommandPump.PoolMode.Loop);
+				this.commandPump.Add(new XP.Command.Command(Encoding.Default.GetBytes(UT725.CMD_SOUR_RAMP_Q), true, 500, null), XP.Command.CommandPump.PoolMode.Loop);
             }
             base.TakeSourceCommands();
         }
@@ -226,6 +239,7 @@ namespace UT71X
             else if (cmd.Contains(UT725.CMD_RTD_SRC_TEMP_Q))
             {
                 this.CurrDmmData.RTD.Temp = data;
+                this.CurrDmmData.Value = data;
             }
             else if (cmd.Contains(UT725.CMD_RTD_SRC_RES_Q))
             {
@@ -242,6 +256,7 @@ namespace UT71X
             else if (cmd.Contains(UT725.CMD_TRTD_SRC_TEMP_Q))
             {
                 this.CurrDmmData.RTD.Temp = data;
+                this.CurrDmmData.Value = data;
             }
             else if (cmd.Contains(UT725.CMD_TRTD_SRC_RES_Q))
             {
@@ -258,6 +273,7 @@ namespace UT71X
             else if (cmd.Contains(UT725.CMD_FRTD_SRC_TEMP_Q))
             {
                 this.CurrDmmData.RTD.Temp = data;
+                this.CurrDmmData.Value = data;
             }
             else if (cmd.Contains(UT725.CMD_FRTD_SRC_RES_Q))
             {
@@ -270,6 +286,13 @@ namespace UT71X
             else if (cmd.Contains(UT725.CMD_FREQ_RANGE_Q))
             {
                 this.CurrDmmData.Range = data;
+            }
+            else if (cmd.Contains(UT725.CMD_SOUR_MILL_VAL_Q) || cmd.Contains(UT725.CMD_SOUR_VOLT_VAL_Q) ||
+                cmd.Contains(UT725.CMD_SOUR_RES_VAL_Q) || cmd.Contains(UT725.CMD_TC_SRC_VOLT_Q) ||
+                cmd.Contains(UT725.CMD_SOUR_MA_VAL_Q) || cmd.Contains(UT725.CMD_SOUR_SIM_VAL_Q) ||
+                cmd.Contains(UT725.CMD_SOUR_FREQ_VAL_Q))
+            {
+                this.CurrDmmData.Value = data;
             }
             base.DecodeSource(data);
         }
@@ -754,6 +777,7 @@ namespace UT71X
                     break;
                 case "mA":
                 case "LOOP":
+                case "SIM":
                     valstr = dmmData.Value;
                     d = 3;
                     val = this.ConvertValue(ref valstr, funInf.Min, funInf.Max, 5, 0, 0, d);

@@ -5,7 +5,7 @@ using System.Text;
 using System.IO.Ports;
 using System.Text.RegularExpressions;
 using XP;
-using XP.Pump;
+using static XP.Pump;
 using XP.Misc;
 using XP.Command;
 using XP.Win;

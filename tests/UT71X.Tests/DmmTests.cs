@@ -1,0 +1,56 @@
+using System;
+using Work;
+using Xunit;
+
+namespace UT71X.Tests {
+    /// <summary>
+    /// End to end through the program's own joining: Dmm.Open finds the stand-in's link through
+    /// SetupAPI, the pump polls it, replies are decoded and UpdateData carries the display.
+    /// </summary>
+    public class DmmTests {
+        internal static Dmm Create(string model) {
+            // UT725 is internal to the program, so every model is made by name.
+            return (Dmm)Activator.CreateInstance(typeof(FormMain).Assembly.GetType("UT71X." + model), true);
+        }
+
+        [Theory]
+        [InlineData("UT714", "", "12.345", "Measure mV 12.345 mV")]
+        [InlineData("UT715", "mA", "12.5", "Measure mA 12.500 mA")]
+        [InlineData("UT725", "R4", "123.456", "Measure RES 123.46 Ω")]
+        public void ReadingFromTheMeterIsDisplayed(string model, string function, string input, string expected) {
+            using(var meter = new Meter(model)) {
+                var dmm = Create(model);
+                try {
+                    Assert.True(dmm.Open());
+                    if(function == "mA") dmm.CmdMeasuremA();
+                    if(function == "R4") dmm.CmdMeasureRes(4);
+                    meter.Input(input);
+                    Assert.Equal(expected, Meter.WaitDisplay(dmm, d => d.ValStr == expected.Split(' ')[2]));
+                    Assert.Equal(model, dmm.Info.Model);
+                } finally {
+                    dmm.Close();
+                }
+                Assert.Equal(XP.Device._State.Closed, dmm.ExPort.State);
+            }
+        }
+
+        [Theory]
+        [InlineData("UT714", "V", "Source V 05.0000 V")]
+        [InlineData("UT715", "PULS", "Source PULS 0500.0 Hz")]
+        [InlineData("UT725", "SIM", "Source SIM 12.000 mA")]
+        public void SourceCommandChangesTheDisplay(string model, string function, string expected) {
+            using(var meter = new Meter(model)) {
+                var dmm = Create(model);
+                try {
+                    Assert.True(dmm.Open());
+                    if(function == "V") dmm.CmdSourceVolt(5);
+                    if(function == "PULS") dmm.CmdSourcePulse(500);
+                    if(function == "SIM") dmm.CmdSourceSIM(12);
+                    Assert.Equal(expected, Meter.WaitDisplay(dmm, d => d.ValStr == expected.Split(' ')[2]));
+                } finally {
+                    dmm.Close();
+                }
+            }
+        }
+    }
+}
