@@ -124,6 +124,10 @@ namespace UT71X
             // Must be set before FormManager assigns MdiParent on the child screens. WinForms
             // rejects an MdiParent that is not an MDI container.
             IsMdiContainer = true;
+            // The screens are shown in panel1, never in the MDI client; Mono stacks the client's window
+            // above panel1, so it is hidden.
+            foreach (Control control in Controls)
+                if (control is MdiClient) control.Visible = false;
 
             formManager = new FormManager(this, panel1, dmm);
         }

@@ -48,6 +48,24 @@ namespace UT71X
     }
 
     /// <summary>
+    /// Setting Text selects the item equal to it character for character; Mono's culture compare
+    /// takes ℉ for ℃, so its own lookup would keep the wrong unit.
+    /// </summary>
+    class ItemComboBox : ComboBox
+    {
+        public override string Text
+        {
+            get { return base.Text; }
+            set
+            {
+                int index = Items.IndexOf(value);
+                if (index >= 0) SelectedIndex = index;
+                else base.Text = value;
+            }
+        }
+    }
+
+    /// <summary>
     /// One labelled drop-down list per item, stacked from the top in list order, each starting
     /// at its first item. OK and Cancel are anchored to the bottom right, so a caller may set
     /// Height after construction.
@@ -87,7 +105,7 @@ namespace UT71X
 
             foreach (ItemContent item in items)
             {
-                ComboBox cb = new ComboBox();
+                ComboBox cb = new ItemComboBox();
                 cb.DropDownStyle = ComboBoxStyle.DropDownList;
                 cb.Items.AddRange(item.Items.ToArray());
                 cb.SelectedIndex = 0;

@@ -25,7 +25,7 @@ namespace UT71X.Tests {
                     if(function == "mA") dmm.CmdMeasuremA();
                     if(function == "R4") dmm.CmdMeasureRes(4);
                     meter.Input(input);
-                    Assert.Equal(expected, Meter.WaitDisplay(dmm, d => d.ValStr == expected.Split(' ')[2]));
+                    Assert.Equal(expected, Meter.WaitDisplay(dmm, a => a.Display.ValStr == expected.Split(' ')[2]));
                     Assert.Equal(model, dmm.Info.Model);
                 } finally {
                     dmm.Close();
@@ -46,10 +46,52 @@ namespace UT71X.Tests {
                     if(function == "V") dmm.CmdSourceVolt(5);
                     if(function == "PULS") dmm.CmdSourcePulse(500);
                     if(function == "SIM") dmm.CmdSourceSIM(12);
-                    Assert.Equal(expected, Meter.WaitDisplay(dmm, d => d.ValStr == expected.Split(' ')[2]));
+                    Assert.Equal(expected, Meter.WaitDisplay(dmm, a => a.Display.ValStr == expected.Split(' ')[2]));
                 } finally {
                     dmm.Close();
                 }
+            }
+        }
+    
+        [Fact]
+        public void MeasureCommandSelectsTheFunctionAndItsSettings() {
+            using(var meter = new Meter("UT714")) {
+                var dmm = Create("UT714");
+                try {
+                    Assert.True(dmm.Open());
+                    meter.Input("212");
+                    dmm.CmdMeasureTC("K", "℉");
+                    Assert.Equal("Measure TC 0212.0 ℉", Meter.WaitDisplay(dmm, a => a.Display.Fun == "TC" && a.Display.ValStr == "0212.0"));
+                    dmm.CmdMeasureRTD("FRTD", "Pt100", "℃");
+                    Assert.Equal("Measure FRTD 0212.0 ℃", Meter.WaitDisplay(dmm, a => a.Display.Fun == "FRTD"));
+                    meter.Input("OL");
+                    Assert.Equal("Measure FRTD OL ℃", Meter.WaitDisplay(dmm, a => a.Display.ValStr == "OL"));
+                } finally {
+                    dmm.Close();
+                }
+            }
+        }
+
+        [Fact]
+        public void PercentAndRampCommandsAreFollowedOnTheDisplay() {
+            using(var meter = new Meter("UT714")) {
+                var dmm = Create("UT714");
+                try {
+                    Assert.True(dmm.Open());
+                    dmm.CmdSourceMil(50);
+                    Meter.WaitDisplay(dmm, a => a.Display.Fun == "mV" && a.Display.Mode == "Source");
+                    dmm.CmdSourcePercentMax();
+                    Assert.Equal("Source mV 110.000 mV", Meter.WaitDisplay(dmm, a => a.Display.Value == 110));
+                    dmm.CmdSourcePercentMin();
+                    Meter.WaitDisplay(dmm, a => a.Display.Value == 0);
+                    dmm.CmdSourceRampSingle();
+                    Meter.WaitDisplay(dmm, a => a.Data.RampMode == "SINGLE");
+                    dmm.CmdSourceEsc();
+                    Meter.WaitDisplay(dmm, a => a.Data.RampMode == "");
+                } finally {
+                    dmm.Close();
+                }
+                Assert.Contains("SOUR:PERC:MAX", meter.Log());
             }
         }
     }

@@ -60,15 +60,16 @@ namespace UT71X.Tests {
         }
 
         /// <summary>
-        /// Waits for an UpdateData whose display matches, and returns "mode fun valStr unit" of it.
+        /// Waits for an UpdateData that matches, and returns "mode fun valStr unit" of it.
         /// </summary>
-        public static string WaitDisplay(Dmm dmm, Func<Dmm.DisplayData, bool> match, int ms = 15000) {
+        public static string WaitDisplay(Dmm dmm, Func<DmmDataEventArgs, bool> match, int ms = 15000) {
             string last = "(no update)", found = null;
             var done = new ManualResetEventSlim();
             EventHandler handler = (s, e) => {
-                var d = ((DmmDataEventArgs)e).Display;
+                var args = (DmmDataEventArgs)e;
+                var d = args.Display;
                 last = string.Format("{0} {1} {2} {3}", d.Mode, d.Fun, d.ValStr, d.Unit);
-                if(found == null && match(d)) { found = last; done.Set(); }
+                if(found == null && match(args)) { found = last; done.Set(); }
             };
             dmm.UpdateData += handler;
             done.Wait(ms);
