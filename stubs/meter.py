@@ -69,7 +69,7 @@ def query(sname, grp, sub):
     if sub == 'VAL:COLD' and grp == 'TC': return '%.1f%s' % (g['VAL:COLD'], g['UNIT'])
     if sub not in ('VAL:TEMP', 'VAL:VOLT' if grp == 'TC' else 'VAL:RES'): return None
     # Measure temperatures are the input typed on stdin; source ones are the set value.
-    if sname == 'CONF' and 'OL' in st['input']: return st['input']
+    if sname == 'CONF' and ('OL' in st['input'] or st['input'] == 'ERR'): return st['input']
     t = g['VAL:TEMP'] if sname == 'SOUR' else num(st['input'])
     c = conv(t, g['UNIT'], '℃')
     if sub == 'VAL:TEMP': return '%.2f' % t
@@ -122,7 +122,7 @@ def percent(op):
 
 def read():
     d = st['CONF']
-    if 'OL' in st['input']: return st['input']
+    if 'OL' in st['input'] or st['input'] == 'ERR': return st['input']
     if d['func'] == 'TC': return query('CONF', 'TC', 'VAL:VOLT')
     if d['func'] in ('RTD', 'TRTD', 'FRTD'): return query('CONF', 'RTD', 'VAL:RES')
     return st['input']
@@ -172,6 +172,8 @@ def set_input(text):
     t = text.replace(',', '.')
     if 'OL' in t.upper():
         st['input'] = '-OL' if t.startswith('-') else 'OL'
+    elif t.upper() == 'ERR':
+        st['input'] = 'ERR'
     else:
         float(t)
         st['input'] = t

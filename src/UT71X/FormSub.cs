@@ -136,7 +136,7 @@ namespace UT71X
 
             col = CreateGridHeader("ColDateTime", XP.MultiLanguage.GetString("UT71X.ResourceStrings", "IDS_DateTime"), "DateTime");
             // The date column is formatted with a two-digit year.
-            col.DefaultCellStyle.Format = "yy-MM-dd hh:mm:ss";
+            col.DefaultCellStyle.Format = "yy-MM-dd HH:mm:ss";
             Grid1.Columns.Add(col);
 
             col = CreateGridHeader("ColValue", XP.MultiLanguage.GetString("UT71X.ResourceStrings", "IDS_Value"), "ValStr");

@@ -94,5 +94,26 @@ namespace UT71X.Tests {
                 Assert.Contains("SOUR:PERC:MAX", meter.Log());
             }
         }
+    
+        [Fact]
+        public void ReplyMarkedErrRestartsThePollingAndTheDisplayRecovers() {
+            using(var meter = new Meter("UT714")) {
+                var dmm = Create("UT714");
+                try {
+                    Assert.True(dmm.Open());
+                    meter.Input("3.3");
+                    Meter.WaitDisplay(dmm, a => a.Display.ValStr == "03.300");
+                    meter.Input("ERR");
+                    System.Threading.Thread.Sleep(1500);
+                    var log = meter.Log();
+                    // After the ERR reply the pump starts over from *IDN?.
+                    Assert.Contains("*IDN?", log.Substring(log.IndexOf("-> ERR")));
+                    meter.Input("4.4");
+                    Assert.Equal("Measure mV 04.400 mV", Meter.WaitDisplay(dmm, a => a.Display.ValStr == "04.400"));
+                } finally {
+                    dmm.Close();
+                }
+            }
+        }
     }
 }
