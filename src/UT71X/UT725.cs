@@ -136,6 +136,12 @@ namespace UT71X
 				this.commandPump.Add(new XP.Command.Command(Encoding.Default.GetBytes(UT725.CMD_SOUR_FREQ_VAL_Q), true, 500, null), XP.Command.CommandPump.PoolMode.Loop);
 				this.commandPump.Add(new XP.Command.Command(Encoding.Default.GetBytes(UT725.CMD_SOUR_RAMP_Q), true, 500, null), XP.Command.CommandPump.PoolMode.Loop);
             }
+            else if (this.CurrDmmData.Func == "PULS")
+            {
+				this.commandPump.Add(new XP.Command.Command(Encoding.Default.GetBytes(UT725.CMD_PULS_RANGE_Q), true, 500, null), XP.Command.CommandPump.PoolMode.Loop);
+				this.commandPump.Add(new XP.Command.Command(Encoding.Default.GetBytes(UT725.CMD_SOUR_PULS_VAL_Q), true, 500, null), XP.Command.CommandPump.PoolMode.Loop);
+				this.commandPump.Add(new XP.Command.Command(Encoding.Default.GetBytes(UT725.CMD_SOUR_RAMP_Q), true, 500, null), XP.Command.CommandPump.PoolMode.Loop);
+            }
             base.TakeSourceCommands();
         }
 
@@ -283,14 +289,14 @@ namespace UT71X
             {
                 this.CurrDmmData.Unit = data;
             }
-            else if (cmd.Contains(UT725.CMD_FREQ_RANGE_Q))
+            else if (cmd.Contains(UT725.CMD_FREQ_RANGE_Q) || cmd.Contains(UT725.CMD_PULS_RANGE_Q))
             {
                 this.CurrDmmData.Range = data;
             }
             else if (cmd.Contains(UT725.CMD_SOUR_MILL_VAL_Q) || cmd.Contains(UT725.CMD_SOUR_VOLT_VAL_Q) ||
                 cmd.Contains(UT725.CMD_SOUR_RES_VAL_Q) || cmd.Contains(UT725.CMD_TC_SRC_VOLT_Q) ||
                 cmd.Contains(UT725.CMD_SOUR_MA_VAL_Q) || cmd.Contains(UT725.CMD_SOUR_SIM_VAL_Q) ||
-                cmd.Contains(UT725.CMD_SOUR_FREQ_VAL_Q))
+                cmd.Contains(UT725.CMD_SOUR_FREQ_VAL_Q) || cmd.Contains(UT725.CMD_SOUR_PULS_VAL_Q))
             {
                 this.CurrDmmData.Value = data;
             }
@@ -783,6 +789,7 @@ namespace UT71X
                     val = this.ConvertValue(ref valstr, funInf.Min, funInf.Max, 5, 0, 0, d);
                     break;
                 case "Freq":
+                case "PULS":
                     valstr = dmmData.Value;
                     resb = double.TryParse(valstr, out val);
                     if (resb)

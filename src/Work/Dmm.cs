@@ -627,8 +627,9 @@ namespace Work {
             new FunctionInfo("SIM", "mA", "SIM", "SIM", 0, 20),
             new FunctionInfo("LOOP", "mA", "LOOP", "mA", 0, 20),
 
-            new FunctionInfo("Freq", "Hz", "Freq", "Freq", 0, 20),
+            new FunctionInfo("Freq", "Hz", "Freq", "Freq", 0, 100000),
             new FunctionInfo("Cont", "Ω", "Cont", "", 0, 0),
+            new FunctionInfo("PULS", "Hz", "PULS", "", 0, 10000),
         };
         public List<FunctionInfo> CurrFunInfos { get; protected set; } = null;
         #endregion

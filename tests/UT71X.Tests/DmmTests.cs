@@ -38,13 +38,16 @@ namespace UT71X.Tests {
         [InlineData("UT714", "V", "Source V 05.0000 V")]
         [InlineData("UT715", "PULS", "Source PULS 0500.0 Hz")]
         [InlineData("UT725", "SIM", "Source SIM 12.000 mA")]
+        [InlineData("UT725", "Freq", "Source Freq 1500.0 Hz")]
+        [InlineData("UT725", "PULS", "Source PULS 005000 Hz")]
         public void SourceCommandChangesTheDisplay(string model, string function, string expected) {
             using(var meter = new Meter(model)) {
                 var dmm = Create(model);
                 try {
                     Assert.True(dmm.Open());
                     if(function == "V") dmm.CmdSourceVolt(5);
-                    if(function == "PULS") dmm.CmdSourcePulse(500);
+                    if(function == "PULS") dmm.CmdSourcePulse(model == "UT715" ? 500 : 5000);
+                    if(function == "Freq") dmm.CmdSourceFreq(1500);
                     if(function == "SIM") dmm.CmdSourceSIM(12);
                     Assert.Equal(expected, Meter.WaitDisplay(dmm, a => a.Display.ValStr == expected.Split(' ')[2]));
                 } finally {
