@@ -511,7 +511,7 @@ namespace UT71X
                     valstr = dmmData.Value;
                     ValueMode valmode;
                     this.GetValueStr(valstr, out valmode);
-                    if (valmode == ValueMode.NOL)
+                    if (valmode == ValueMode.POL)
                     {
                         valstr = "OPEN";
                         unit = string.Empty;
@@ -772,7 +772,7 @@ namespace UT71X
                     valstr = dmmData.Value;
                     ValueMode valmode;
                     this.GetValueStr(valstr, out valmode);
-                    if (valmode == ValueMode.NOL)
+                    if (valmode == ValueMode.POL)
                     {
                         valstr = "OPEN";
                         unit = string.Empty;

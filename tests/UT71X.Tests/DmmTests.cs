@@ -17,6 +17,7 @@ namespace UT71X.Tests {
         [InlineData("UT714", "", "12.345", "Measure mV 12.345 mV")]
         [InlineData("UT715", "mA", "12.5", "Measure mA 12.500 mA")]
         [InlineData("UT725", "R4", "123.456", "Measure RES 123.46 Ω")]
+        [InlineData("UT725", "Cont", "OL|5", "Measure Cont OPEN |Measure Cont 005.00 Ω")]
         public void ReadingFromTheMeterIsDisplayed(string model, string function, string input, string expected) {
             using(var meter = new Meter(model)) {
                 var dmm = Create(model);
@@ -24,8 +25,12 @@ namespace UT71X.Tests {
                     Assert.True(dmm.Open());
                     if(function == "mA") dmm.CmdMeasuremA();
                     if(function == "R4") dmm.CmdMeasureRes(4);
-                    meter.Input(input);
-                    Assert.Equal(expected, Meter.WaitDisplay(dmm, a => a.Display.ValStr == expected.Split(' ')[2]));
+                    if(function == "Cont") dmm.CmdMeasureContinuity();
+                    string[] inputs = input.Split('|'), displays = expected.Split('|');
+                    for(int i = 0; i < inputs.Length; i++) {
+                        meter.Input(inputs[i]);
+                        Assert.Equal(displays[i], Meter.WaitDisplay(dmm, a => a.Display.ValStr == displays[i].Split(' ')[2]));
+                    }
                     Assert.Equal(model, dmm.Info.Model);
                 } finally {
                     dmm.Close();
