@@ -169,7 +169,6 @@ namespace UT71X
             dmm.Closed += new EventHandler(Dmm_Closed);
             dmm.ArrivalEvent += new EventHandler(Dmm_ArrivalEvent);
             dmm.RemoveEvent += new EventHandler(Dmm_RemoveEvent);
-            dmm.RemoveEvent += new EventHandler(Dmm_RemoveEvent);
 
             // The handler reports the user's choice through the ref index, or -1 when the dialog
             // is cancelled.
@@ -182,36 +181,44 @@ namespace UT71X
         /// </summary>
         private void RestoreOptions()
         {
+            // Before the first save there is no file, and every option keeps its default.
+            if (!System.IO.File.Exists("options.xml"))
+                return;
             XmlTextReader reader = new XmlTextReader("options.xml");
             // With no resolver, external DTDs and entities referenced by the file are not fetched.
             reader.XmlResolver = null;
             Type t = Dmm.Options.GetType();
 
-            while (reader.Read())
+            try
             {
-                if (reader.NodeType == XmlNodeType.Element)
+                while (reader.Read())
                 {
-                    string name = reader.Name;
-                    PropertyInfo property = t.GetProperty(name);
-                    if (property != null)
+                    if (reader.NodeType == XmlNodeType.Element)
                     {
-                        // ReadElementString consumes the whole element, so the next Read moves to
-                        // the following sibling. Doubles are parsed in the current culture,
-                        // matching how SaveOptions writes them.
-                        string value = reader.ReadElementString().Trim();
-                        if (property.PropertyType == typeof(bool))
-                            property.SetValue(Dmm.Options, Convert.ToBoolean(value), null);
-                        else if (property.PropertyType == typeof(int))
-                            property.SetValue(Dmm.Options, Convert.ToInt32(value), null);
-                        else if (property.PropertyType == typeof(double))
-                            property.SetValue(Dmm.Options, Convert.ToDouble(value), null);
-                        else
-                            property.SetValue(Dmm.Options, value, null);
+                        string name = reader.Name;
+                        PropertyInfo property = t.GetProperty(name);
+                        if (property != null)
+                        {
+                            // ReadElementString consumes the whole element, so the next Read moves to
+                            // the following sibling. Doubles are parsed in the current culture,
+                            // matching how SaveOptions writes them.
+                            string value = reader.ReadElementString().Trim();
+                            if (property.PropertyType == typeof(bool))
+                                property.SetValue(Dmm.Options, Convert.ToBoolean(value), null);
+                            else if (property.PropertyType == typeof(int))
+                                property.SetValue(Dmm.Options, Convert.ToInt32(value), null);
+                            else if (property.PropertyType == typeof(double))
+                                property.SetValue(Dmm.Options, Convert.ToDouble(value), null);
+                            else
+                                property.SetValue(Dmm.Options, value, null);
+                        }
                     }
                 }
             }
-
-            reader.Close();
+            finally
+            {
+                reader.Close();
+            }
         }
         /// <summary>
         /// Writes every public property by ToString, so a null property value throws here. Booleans
@@ -456,8 +463,8 @@ namespace UT71X
             if (formManager.Change(dmm.Info.Model, args.Data.Mode))
                 ResizeMdiForm();
 
-            // Assumes Change has found a matching screen at least once; ActiveForm starts as null.
-            FormSub instance = formManager.ActiveForm.Instance;
+            // ActiveForm stays null until Change has found a matching screen once.
+            FormSub instance = formManager.ActiveForm?.Instance;
             if (instance == null)
                 return;
 

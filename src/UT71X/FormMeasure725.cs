@@ -40,12 +40,17 @@ namespace UT71X
             XItemDialog dlg = new XItemDialog(new List<ItemContent>() { c1, c2 });
             dlg.Height = 160;
             dlg.Text = "Measure: TC";
-            dlg.ComboBoxes[0].Text = DmmData.TC.Type;
-            dlg.ComboBoxes[1].Text = DisplayData.Unit;
+            // The last reading, once one has arrived, gives the preselected type and unit.
+            if (DmmData != null)
+            {
+                dlg.ComboBoxes[0].Text = DmmData.TC.Type;
+                dlg.ComboBoxes[1].Text = DisplayData.Unit;
+            }
             if (dlg.ShowDialog() == DialogResult.OK)
             {
                 Dmm.CmdMeasureTC(dlg.ComboBoxes[0].Text, dlg.ComboBoxes[1].Text);
             }
+            dlg.Dispose();
         }
         protected override void btnSourceTC_Click(object sender, EventArgs e)
         {
@@ -54,7 +59,7 @@ namespace UT71X
 
             double min = 0;
             double max = 0;
-            if (DmmData.Unit == "℉")
+            if (DmmData?.Unit == "℉")
             {
                 min = Misc.C2F(-20);
                 max = Misc.C2F(50);
@@ -72,13 +77,18 @@ namespace UT71X
             XItemNumberDialog dlg = new XItemNumberDialog(new List<ItemContent>() { c1, c2 }, new List<NumberContent>() { n2, n1 });
             dlg.Height = 230;
             dlg.Text = "Measure: TC";
-            dlg.ComboBoxes[0].Text = DmmData.TC.Type;
-            dlg.ComboBoxes[1].Text = DmmData.Unit;
-            dlg.NumericUpDowns[0].Value = Convert.ToDecimal(DisplayData.Value);
-            // The last character of Cold is cut off before parsing. An empty Cold leaves the box
-            // at its default.
-            if (DmmData.TC.Cold != string.Empty)
-                dlg.NumericUpDowns[1].Value = Convert.ToDecimal(DmmData.TC.Cold.Substring(0, DmmData.TC.Cold.Length - 1));
+            // The last reading, once one has arrived, gives the starting values; one outside the
+            // TEMP range starts at the nearer bound.
+            if (DmmData != null)
+            {
+                dlg.ComboBoxes[0].Text = DmmData.TC.Type;
+                dlg.ComboBoxes[1].Text = DmmData.Unit;
+                dlg.NumericUpDowns[0].Value = Convert.ToDecimal(Misc.Bound(-9999.99, DisplayData.Value, 9999.99));
+                // The last character of Cold is cut off before parsing. An empty Cold leaves the box
+                // at its default.
+                if (DmmData.TC.Cold != string.Empty)
+                    dlg.NumericUpDowns[1].Value = Convert.ToDecimal(DmmData.TC.Cold.Substring(0, DmmData.TC.Cold.Length - 1));
+            }
 
             // Re-ranges the COLD box when the unit changes. NumericUpDown clamps its current Value
             // into the new range.
@@ -102,6 +112,7 @@ namespace UT71X
             {
                 Dmm.CmdSourceTC(dlg.ComboBoxes[0].Text, dlg.ComboBoxes[1].Text, Convert.ToDouble(dlg.NumericUpDowns[0].Value), Convert.ToDouble(dlg.NumericUpDowns[1].Value));
             }
+            dlg.Dispose();
         }
     }
 }

@@ -54,8 +54,12 @@ namespace UT71X
             XItemDialog dlg = new XItemDialog(new List<ItemContent>() { cntType, cntUnit });
             dlg.Height = 160;
             dlg.Text = "Measure: TC";
-            dlg.ComboBoxes[0].Text = DmmData.TC.Type;
-            dlg.ComboBoxes[1].Text = DisplayData.Unit;
+            // The last reading, once one has arrived, gives the preselected type and unit.
+            if (DmmData != null)
+            {
+                dlg.ComboBoxes[0].Text = DmmData.TC.Type;
+                dlg.ComboBoxes[1].Text = DisplayData.Unit;
+            }
             if (dlg.ShowDialog() == DialogResult.OK)
             {
                 Dmm.CmdMeasureTC(dlg.ComboBoxes[0].Text, dlg.ComboBoxes[1].Text);
@@ -84,8 +88,8 @@ namespace UT71X
             double mix = 0;
             double max = 0;
             // The cold-junction range is -20..50 ℃, expressed in ℉ when that unit is active.
-            mix = DmmData.Unit == "℉" ? Misc.C2F(-20) : -20;
-            max = DmmData.Unit == "℉" ? Misc.C2F(50) : 50;
+            mix = DmmData?.Unit == "℉" ? Misc.C2F(-20) : -20;
+            max = DmmData?.Unit == "℉" ? Misc.C2F(50) : 50;
 
             NumberContent cntCold = new NumberContent("COLD", new NumberContent.DoubleRange(mix, max));
             NumberContent cntTemperature = new NumberContent("TEMP", new NumberContent.DoubleRange(-9999.99, 9999.99));
@@ -95,11 +99,16 @@ namespace UT71X
             XItemNumberDialog dlg = new XItemNumberDialog(new List<ItemContent>() { cntType, cntUnit }, new List<NumberContent>() { cntTemperature, cntCold });
             dlg.Height = 230;
             dlg.Text = "Measure: TC";
-            dlg.ComboBoxes[0].Text = DmmData.TC.Type;
-            dlg.ComboBoxes[1].Text = DmmData.Unit;
-            dlg.NumericUpDowns[0].Value = Convert.ToDecimal(DisplayData.Value);
-            if (DmmData.TC.Cold != string.Empty)
-                dlg.NumericUpDowns[1].Value = Convert.ToDecimal(DmmData.TC.Cold.Substring(0, DmmData.TC.Cold.Length - 1));
+            // The last reading, once one has arrived, gives the starting values; one outside the
+            // TEMP range starts at the nearer bound.
+            if (DmmData != null)
+            {
+                dlg.ComboBoxes[0].Text = DmmData.TC.Type;
+                dlg.ComboBoxes[1].Text = DmmData.Unit;
+                dlg.NumericUpDowns[0].Value = Convert.ToDecimal(Misc.Bound(-9999.99, DisplayData.Value, 9999.99));
+                if (DmmData.TC.Cold != string.Empty)
+                    dlg.NumericUpDowns[1].Value = Convert.ToDecimal(DmmData.TC.Cold.Substring(0, DmmData.TC.Cold.Length - 1));
+            }
 
             // Attached after the initial unit is set, so the starting range comes from the -20..50
             // ℃ bounds above and only later unit changes reach here. Narrowing the limits clamps

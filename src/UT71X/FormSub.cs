@@ -313,7 +313,6 @@ namespace UT71X
             lcdTop2.Text = XP.MultiLanguage.GetString("UT71X.ResourceStrings", string.Format("IDS_{0}", displayData.Flags[0]));
             lcdTop1Left.Text = string.Empty;
             lcdTop1Right.Text = string.Empty;
-            lcdBottom1Left.Text = string.Empty;
             lcdBottom2Left.Text = string.Empty;
             lcdBottom1Right.Text = string.Empty;
             lcdBottom2Right.Text = string.Empty;
@@ -609,10 +608,13 @@ namespace UT71X
             dlg.Height = 160;
             dlg.Text = "Measure: TC";
 
-            // DmmData and DisplayData stay null until the first UpdateData, so this dialog needs
-            // at least one reading to have arrived.
-            dlg.ComboBoxes[0].Text = this.DmmData.TC.Type;
-            dlg.ComboBoxes[1].Text = this.DisplayData.Unit;
+            // DmmData and DisplayData stay null until the first UpdateData sets both; before it the
+            // dialog starts at its first items.
+            if (this.DmmData != null)
+            {
+                dlg.ComboBoxes[0].Text = this.DmmData.TC.Type;
+                dlg.ComboBoxes[1].Text = this.DisplayData.Unit;
+            }
 
             if (dlg.ShowDialog() == DialogResult.OK)
             {
@@ -626,8 +628,8 @@ namespace UT71X
             double lowTC, heightTC;
             // The cold-junction limits are kept in ℃ and passed through C2F when the device unit
             // is ℉.
-            lowTC = (this.DmmData.Unit == "℉" ? XP.Misc.Misc.C2F(TC_Cold_Min) : TC_Cold_Min);
-            heightTC = (this.DmmData.Unit == "℉" ? XP.Misc.Misc.C2F(TC_Cold_Max) : TC_Cold_Max);
+            lowTC = (this.DmmData?.Unit == "℉" ? XP.Misc.Misc.C2F(TC_Cold_Min) : TC_Cold_Min);
+            heightTC = (this.DmmData?.Unit == "℉" ? XP.Misc.Misc.C2F(TC_Cold_Max) : TC_Cold_Max);
             NumberContent item3 = new NumberContent("COLD", new NumberContent.DoubleRange(lowTC, heightTC));
             NumberContent item4 = new NumberContent("TEMP", new NumberContent.DoubleRange(-9999.99, 9999.99));
             List<ItemContent> items = new List<ItemContent>() { item1, item2 };
@@ -638,13 +640,17 @@ namespace UT71X
             dlg.Height = 230;
             dlg.Text = "Measure: TC";
 
-            dlg.ComboBoxes[0].Text = this.DmmData.TC.Type;
-            dlg.ComboBoxes[1].Text = this.DmmData.Unit;
-            dlg.NumericUpDowns[0].Value = Convert.ToDecimal(this.DisplayData.Value);
-            // The last character of Cold is dropped before parsing, so "23.5X" becomes 23.5. The
-            // result must lie inside the COLD range, because NumericUpDown throws when Value is
-            // set outside Minimum and Maximum.
-            if (this.DmmData.TC.Cold != string.Empty) dlg.NumericUpDowns[1].Value = Convert.ToDecimal(this.DmmData.TC.Cold.Substring(0, this.DmmData.TC.Cold.Length - 1));
+            // Before the first reading the dialog keeps its own starting values.
+            if (this.DmmData != null)
+            {
+                dlg.ComboBoxes[0].Text = this.DmmData.TC.Type;
+                dlg.ComboBoxes[1].Text = this.DmmData.Unit;
+                dlg.NumericUpDowns[0].Value = Convert.ToDecimal(this.DisplayData.Value);
+                // The last character of Cold is dropped before parsing, so "23.5X" becomes 23.5. The
+                // result must lie inside the COLD range, because NumericUpDown throws when Value is
+                // set outside Minimum and Maximum.
+                if (this.DmmData.TC.Cold != string.Empty) dlg.NumericUpDowns[1].Value = Convert.ToDecimal(this.DmmData.TC.Cold.Substring(0, this.DmmData.TC.Cold.Length - 1));
+            }
 
             // Changing the unit only changes the cold-junction bounds. The current value is not
             // converted. The control just pulls it into the new range if it falls outside.
@@ -680,9 +686,13 @@ namespace UT71X
             dlg.Height = 190;
             dlg.Text = "Measure: RTD";
 
-            dlg.ComboBoxes[0].Text = this.DisplayData.Fun;
-            dlg.ComboBoxes[1].Text = DmmData.RTD.Type;
-            dlg.ComboBoxes[2].Text = this.DisplayData.Unit;
+            // Before the first reading the dialog starts at its first items.
+            if (this.DmmData != null)
+            {
+                dlg.ComboBoxes[0].Text = this.DisplayData.Fun;
+                dlg.ComboBoxes[1].Text = DmmData.RTD.Type;
+                dlg.ComboBoxes[2].Text = this.DisplayData.Unit;
+            }
 
             if (dlg.ShowDialog() == DialogResult.OK)
             {
@@ -699,9 +709,14 @@ namespace UT71X
             XItemNumberDialog dlg = new XItemNumberDialog(items, numItems);
             dlg.Height = 200;
             dlg.Text = "Source: RTD";
-            dlg.ComboBoxes[0].Text = DmmData.RTD.Type;
-            dlg.ComboBoxes[1].Text = this.DisplayData.Unit;
-            dlg.NumericUpDowns[0].Value = Convert.ToDecimal(this.DisplayData.Value);
+            // Before the first reading the dialog keeps its own starting values; a reading outside
+            // the TEMP range starts at the nearer bound.
+            if (this.DmmData != null)
+            {
+                dlg.ComboBoxes[0].Text = DmmData.RTD.Type;
+                dlg.ComboBoxes[1].Text = this.DisplayData.Unit;
+                dlg.NumericUpDowns[0].Value = Convert.ToDecimal(XP.Misc.Misc.Bound(-9999.99, this.DisplayData.Value, 9999.99));
+            }
 
             dlg.ComboBoxes[1].SelectedIndexChanged += new EventHandler((object sender2, EventArgs e2) =>
             {

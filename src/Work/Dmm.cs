@@ -197,8 +197,8 @@ namespace Work {
 
         public const string CMD_END = "END";
 
-        public const string POL_STR = "-OL";
-        public const string NOL_STR = "OL";
+        public const string POL_STR = "OL";
+        public const string NOL_STR = "-OL";
 
         public void CmdSourceMillRange(int r = 0) {
             // Only range 0 or 1 is sent. Any other argument is clamped to the nearest of these.
@@ -929,8 +929,8 @@ namespace Work {
         /// <summary>
         /// Parses a reading and clamps it to [min, max], returning the numeric value and writing
         /// the display text back through value. When min equals max, no range check is done. An
-        /// out-of-range reading is shown as "-OL" above max or "OL" below min. For example, with
-        /// max 30, "31.2" returns 30 and the text becomes "-OL".
+        /// out-of-range reading is shown as "OL" above max or "-OL" below min. For example, with
+        /// max 30, "31.2" returns 30 and the text becomes "OL".
         /// </summary>
         protected double ConvertValue(ref string value,
             double min, double max, int strLen, int dotMin, int dotMax, int dotNum = -1) {
@@ -1012,11 +1012,10 @@ namespace Work {
                 var str = Encoding.Default.GetString(dataArgs.Data, 0, dataArgs.Count);
                 recBuff += str;
 
-                // Only the first complete line in the buffer is decoded per receive event. Any
-                // further complete lines stay in recBuff until the next chunk arrives, and a
-                // partial line is kept until its newline shows up.
+                // Every complete line in the buffer is decoded in turn, and a partial line is kept
+                // until its newline shows up.
                 var index = recBuff.IndexOf('\n');
-                if (index >= 0) {
+                while (index >= 0) {
                     str = recBuff.Substring(0, index);
                     recBuff = recBuff.Remove(0, index + 1);
                     DecodeFrame(str);
@@ -1025,6 +1024,7 @@ namespace Work {
                     // interpret this reply.
                     if (CurrentCmd != null && CurrentCmd.NeedRespond) 
                         commandPump.Response(ResponseResult.Success);
+                    index = recBuff.IndexOf('\n');
                 }
             }
         }

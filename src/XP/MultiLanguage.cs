@@ -52,11 +52,10 @@ namespace XP
                 var mi = control as MenuStrip;
                 if (mi.Items.Count > 0)
                 {
-                    // Casts each item to ToolStripMenuItem; a separator or other item type in a
-                    // MenuStrip throws InvalidCastException.
-                    foreach (ToolStripMenuItem d in mi.Items)
+                    // Only menu items are walked here; a separator or other item type is skipped.
+                    foreach (ToolStripItem d in mi.Items)
                     {
-                        Loading(d, resources);
+                        Loading(d as ToolStripMenuItem, resources);
                     }
                 }
             }
@@ -85,9 +84,9 @@ namespace XP
                 resources.ApplyResources(item, item.Name);
                 var menu = item as ToolStripMenuItem;
                 if(menu.DropDownItems.Count > 0) {
-                    // Same cast rule as top-level menus: only menu items are allowed in dropdowns.
-                    foreach(ToolStripMenuItem d in menu.DropDownItems) {
-                        Loading(d, resources);
+                    // Same rule as top-level menus: only menu items in dropdowns are walked.
+                    foreach(ToolStripItem d in menu.DropDownItems) {
+                        Loading(d as ToolStripMenuItem, resources);
                     }
                 }
             }
@@ -96,6 +95,12 @@ namespace XP
         private static void Loading(ToolStripItem item, ComponentResourceManager resources) {
             if(item != null) {
                 resources.ApplyResources(item, item.Name);
+                // A drop-down or split button's own items are applied too.
+                if(item is ToolStripDropDownItem) {
+                    foreach(ToolStripItem d in ((ToolStripDropDownItem)item).DropDownItems) {
+                        Loading(d, resources);
+                    }
+                }
             }
         }
 

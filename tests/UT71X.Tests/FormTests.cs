@@ -41,6 +41,8 @@ namespace UT71X.Tests {
                 }
                 using(new Meter("UT714")) {
                     FormMain.Model = "UT714";
+                    // A first start has no options.xml yet.
+                    File.Delete("options.xml");
                     using(var form = new FormMain())
                         Assert.True(Item(form, "btnConnect").Enabled);
                 }
@@ -97,6 +99,77 @@ namespace UT71X.Tests {
             } finally {
                 Thread.CurrentThread.CurrentUICulture = culture;
                 XP.MultiLanguage.DefaultLanguage = "Default";
+                Dmm.Options = new DmmOptions();
+            }
+        }
+
+        [Fact]
+        public void ANewLanguageReachesMenusWithSeparatorsAndDropDownItems() {
+            var culture = Thread.CurrentThread.CurrentUICulture;
+            try {
+                using(new Meter("UT714", start: false))
+                using(var form = new FormMain())
+                using(var screen = new FormSub(new UT714())) {
+                    XP.MultiLanguage.SetDefaultLanguage("zh-CN");
+                    XP.MultiLanguage.LoadLanguage(form, typeof(FormMain));
+                    XP.MultiLanguage.LoadLanguage(screen, typeof(FormSub));
+                    Assert.Equal("关闭", ((ToolStripMenuItem)form.MainMenuStrip.Items[0]).DropDownItems["closeToolStripMenuItem"].Text);
+                    Assert.Equal("单斜坡", ((ToolStripDropDownItem)screen.toolStripCmdSource.Items["btnSourceRamp"]).DropDownItems["itemSourceRampSingle"].Text);
+                }
+            } finally {
+                Thread.CurrentThread.CurrentUICulture = culture;
+                XP.MultiLanguage.DefaultLanguage = "Default";
+            }
+        }
+
+        /// <summary>
+        /// Clicks the button and cancels the dialog it opens; returns the dialog's first number, or
+        /// null when it has none.
+        /// </summary>
+        static decimal? ClickAndCancel(ToolStripButton button) {
+            XItemDialog shown = null;
+            decimal? first = null;
+            var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += (s, e) => {
+                shown = Application.OpenForms.OfType<XItemDialog>().FirstOrDefault(f => f.Visible);
+                if(shown == null) return;
+                timer.Stop();
+                first = (shown as XItemNumberDialog)?.NumericUpDowns[0].Value;
+                shown.DialogResult = DialogResult.Cancel;
+            };
+            timer.Start();
+            try {
+                button.PerformClick();
+            } finally {
+                timer.Dispose();
+            }
+            Assert.True(shown != null, button.Name + " opened no dialog");
+            return first;
+        }
+
+        [Fact]
+        public void TcAndRtdDialogsOpenBeforeTheFirstReadingAndAfterOneBeyondTheirRange() {
+            Dmm.Options = new DmmOptions { SampleRate = 0 };
+            var dmm = DmmTests.Create("UT725");
+            try {
+                foreach(var screen in new FormSub[] { new FormMeasure714(dmm), new FormMeasure725(dmm), new FormSource725(dmm) }) {
+                    using(screen) {
+                        screen.Show();
+                        foreach(var button in new[] { screen.btnMeasureTC, screen.btnSourceTC, screen.btnMeasureRTD, screen.btnSourceRTD })
+                            ClickAndCancel(button);
+                        if(screen is FormMeasure714) continue;
+                        var data = new DmmData();
+                        data.Reset();
+                        data.Mode = "Measure";
+                        data.Func = "Freq";
+                        var display = new Dmm.DisplayData { Mode = "Measure", Fun = "Freq", ValStr = "15000.00", Unit = "Hz", Value = 15000, Time = DateTime.Now };
+                        display.Flags.AddRange(new[] { "Measure", "Freq" });
+                        screen.UpdateData(data, display);
+                        Assert.Equal(9999.99m, ClickAndCancel(screen.btnSourceTC));
+                        Assert.Equal(9999.99m, ClickAndCancel(screen.btnSourceRTD));
+                    }
+                }
+            } finally {
                 Dmm.Options = new DmmOptions();
             }
         }

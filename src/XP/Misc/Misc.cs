@@ -54,12 +54,12 @@ namespace XP.Misc {
         /// can.
         /// </summary>
         [DllImport("kernel32.dll", EntryPoint = "SetProcessWorkingSetSize")] // Ram
-        public extern static int SetProcessWorkingSetSize(IntPtr process, int minSize, int maxSize);
+        public extern static int SetProcessWorkingSetSize(IntPtr process, IntPtr minSize, IntPtr maxSize);
         public static void ClearMemory() {
             GC.Collect();
             GC.WaitForPendingFinalizers();
             if(Environment.OSVersion.Platform == PlatformID.Win32NT) {
-                SetProcessWorkingSetSize(System.Diagnostics.Process.GetCurrentProcess().Handle, -1, -1);
+                SetProcessWorkingSetSize(System.Diagnostics.Process.GetCurrentProcess().Handle, (IntPtr)(-1), (IntPtr)(-1));
             }
         }
 

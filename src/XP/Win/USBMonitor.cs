@@ -84,9 +84,8 @@ namespace XP.Win {
                 Marshal.PtrToStructure(LParam, broadCast);
 
                 if(API.Device.DBT_DEVTYP.DBT_DEVTYP_DEVICEINTERFACE == broadCast.dbch_devicetype) {
-                    // Reads the name string at the end of the interface broadcast struct; the
-                    // 32-bit pointer math needs a 32-bit process.
-                    string deviceId = Marshal.PtrToStringAuto((IntPtr)(LParam.ToInt32() + Marshal.SizeOf(typeof(API.Device.DEV_BROADCAST_DEVICEINTERFACE)) - Marshal.SizeOf(typeof(UInt16))));
+                    // Reads the name string at the end of the interface broadcast struct.
+                    string deviceId = Marshal.PtrToStringAuto(IntPtr.Add(LParam, Marshal.SizeOf(typeof(API.Device.DEV_BROADCAST_DEVICEINTERFACE)) - Marshal.SizeOf(typeof(UInt16))));
                     UInt16 vid = 0;
                     UInt16 pid = 0;
                     GetHardwareIDFromPath(deviceId, ref vid, ref pid);
@@ -96,8 +95,7 @@ namespace XP.Win {
                         // instance ID match as a substring.
                         deviceId = deviceId.Replace('#', '\\').ToUpper();
                         foreach(Guid i in Guids) {
-                            // Stops at the first class whose device list could be opened, even if
-                            // no device in it matched.
+                            // Stops at the first class that holds the device.
                             if(matchAndDispatchChangedDevice(deviceId, i, WParam)) {
                                 break;
                             }
@@ -109,6 +107,7 @@ namespace XP.Win {
 
         bool matchAndDispatchChangedDevice(string deviceID, Guid guid, IntPtr WParam) {
             List<DeviceInfo> devInfoList = new List<DeviceInfo>();
+            bool dispatched = false;
 
             uint hDevInfo = 0;
             // On removal the device is no longer present, so all devices of the class are listed
@@ -129,6 +128,7 @@ namespace XP.Win {
                             string pStrDeviceId = Marshal.PtrToStringAuto(pDeviceId).ToUpper();
                             if(deviceID.Contains(pStrDeviceId)) {
                                 // do the dispatch
+                                dispatched = true;
                                 var t = new DeviceInfo();
                                 getDetails(t, hDevInfo, devInfoData);
                                 getOtherDevInfo(t, t.FriendName);
@@ -148,7 +148,7 @@ namespace XP.Win {
                 }
                 API.Device.SetupDiDestroyDeviceInfoList(hDevInfo);
 
-                return true;
+                return dispatched;
             }
         }
 
@@ -157,7 +157,7 @@ namespace XP.Win {
         }
 
         /// <summary>
-        /// The fixed offset 28 assumes a 32-bit struct layout.
+        /// The name starts at the fixed offset 28, after the header and the class GUID.
         /// </summary>
         private string DecodeDeviceType(IntPtr LParam) {
             string s = string.Empty;
@@ -165,7 +165,7 @@ namespace XP.Win {
             Marshal.PtrToStructure(LParam, broadCast);
             switch((uint)broadCast.dbch_devicetype) {
                 case API.Device.DBT_DEVTYP.DBT_DEVTYP_DEVICEINTERFACE:
-                    string DeviceName = Marshal.PtrToStringAuto((IntPtr)((int)LParam + 28));
+                    string DeviceName = Marshal.PtrToStringAuto(IntPtr.Add(LParam, 28));
                     s = DeviceName;
                     break;
                 default:
@@ -326,6 +326,7 @@ namespace XP.Win {
             IntPtr pBuffer = Marshal.AllocHGlobal((int)RequiredSize);
             success = API.Device.SetupDiGetDeviceRegistryProperty(devinfo, devInfoData, property, ref prop_type, pBuffer, RequiredSize, out RequiredSize);
             if(!success) {
+                Marshal.FreeHGlobal(pBuffer);
                 return ret;
             }
             // A multi-string property such as hardware IDs gives only its first entry here.
