@@ -172,7 +172,7 @@ namespace UT71X
 
             // The handler reports the user's choice through the ref index, or -1 when the dialog
             // is cancelled.
-            dmm.ChooseDeviceEvent += new Dmm.ChooseItemEventArgs(Dmm_ChooseDeviceEvent);
+            dmm.ChooseDeviceEvent += new Dmm.ChooseItemEventHandler(Dmm_ChooseDeviceEvent);
         }
         /// <summary>
         /// Only elements whose names match public properties of Dmm.Options are applied; missing

@@ -659,8 +659,8 @@ namespace Work {
 
         #region Events
         public event EventHandler UpdateData;
-        public delegate void ChooseItemEventArgs(System.Array items, ref int index);
-        public event ChooseItemEventArgs ChooseDeviceEvent;
+        public delegate void ChooseItemEventHandler(System.Array items, ref int index);
+        public event ChooseItemEventHandler ChooseDeviceEvent;
         #endregion
 
         #region Constructors/Destructor
