@@ -132,13 +132,13 @@ namespace UT71X
             formManager = new FormManager(this, panel1, dmm);
         }
         /// <summary>
-        /// Connect is enabled only when a serial port with this ID pair is present. The same pair
-        /// is repeated in both device event handlers, so keep all three in step.
+        /// Connect is enabled only when a serial port with the meter's ID pair is present. The same
+        /// check is repeated in both device event handlers.
         /// </summary>
         private void initControl()
         {
             // Control
-            btnConnect.Enabled = USBMonitor.Enumerate(new Guid[] { USBMonitor.GuidSerialPort }, 0x1A86, 0x7523).Count > 0;
+            btnConnect.Enabled = USBMonitor.Enumerate(new Guid[] { USBMonitor.GuidSerialPort }, Dmm.USB_VID, Dmm.USB_PID).Count > 0;
             btnDisconnect.Enabled = false;
         }
         private void initSelf()
@@ -396,7 +396,7 @@ namespace UT71X
             }
 
             if (dmm.State == XP.Device._State.Closed)
-                btnConnect.Enabled = USBMonitor.Enumerate(new Guid[] { USBMonitor.GuidSerialPort }, 0x1A86, 0x7523).Count > 0;
+                btnConnect.Enabled = USBMonitor.Enumerate(new Guid[] { USBMonitor.GuidSerialPort }, Dmm.USB_VID, Dmm.USB_PID).Count > 0;
         }
         private void Dmm_ArrivalEvent(object sender, EventArgs e)
         {
@@ -413,7 +413,7 @@ namespace UT71X
             }
 
             if (dmm.State == XP.Device._State.Closed)
-                btnConnect.Enabled = USBMonitor.Enumerate(new Guid[] { USBMonitor.GuidSerialPort }, 0x1A86, 0x7523).Count > 0;
+                btnConnect.Enabled = USBMonitor.Enumerate(new Guid[] { USBMonitor.GuidSerialPort }, Dmm.USB_VID, Dmm.USB_PID).Count > 0;
         }
         /// <summary>
         /// Items are added in array order, so the combo's SelectedIndex is a valid index into

@@ -61,13 +61,13 @@ namespace UT71X
             double max = 0;
             if (DmmData?.Unit == "℉")
             {
-                min = Misc.C2F(-20);
-                max = Misc.C2F(50);
+                min = Misc.C2F(TC_Cold_Min);
+                max = Misc.C2F(TC_Cold_Max);
             }
             else
             {
-                min = -20;
-                max = 50;
+                min = TC_Cold_Min;
+                max = TC_Cold_Max;
             }
             // TEMP is passed before COLD, so NumericUpDowns[0] is TEMP and [1] is COLD. The
             // indices used below depend on this order.
@@ -98,13 +98,13 @@ namespace UT71X
                 string s = cb.Text;
                 if (s == "℉")
                 {
-                    dlg.NumericUpDowns[1].Minimum = Convert.ToDecimal(Misc.C2F(-20));
-                    dlg.NumericUpDowns[1].Maximum = Convert.ToDecimal(Misc.C2F(50));
+                    dlg.NumericUpDowns[1].Minimum = Convert.ToDecimal(Misc.C2F(TC_Cold_Min));
+                    dlg.NumericUpDowns[1].Maximum = Convert.ToDecimal(Misc.C2F(TC_Cold_Max));
                 }
                 else
                 {
-                    dlg.NumericUpDowns[1].Minimum = -20;
-                    dlg.NumericUpDowns[1].Maximum = 50;
+                    dlg.NumericUpDowns[1].Minimum = Convert.ToDecimal(TC_Cold_Min);
+                    dlg.NumericUpDowns[1].Maximum = Convert.ToDecimal(TC_Cold_Max);
                 }
             };
 

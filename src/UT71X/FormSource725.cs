@@ -88,8 +88,8 @@ namespace UT71X
             double mix = 0;
             double max = 0;
             // The cold-junction range is -20..50 ℃, expressed in ℉ when that unit is active.
-            mix = DmmData?.Unit == "℉" ? Misc.C2F(-20) : -20;
-            max = DmmData?.Unit == "℉" ? Misc.C2F(50) : 50;
+            mix = DmmData?.Unit == "℉" ? Misc.C2F(TC_Cold_Min) : TC_Cold_Min;
+            max = DmmData?.Unit == "℉" ? Misc.C2F(TC_Cold_Max) : TC_Cold_Max;
 
             NumberContent cntCold = new NumberContent("COLD", new NumberContent.DoubleRange(mix, max));
             NumberContent cntTemperature = new NumberContent("TEMP", new NumberContent.DoubleRange(-9999.99, 9999.99));
@@ -119,12 +119,12 @@ namespace UT71X
                 switch (cmb.Text)
                 {
                     case "℉":
-                        dlg.NumericUpDowns[1].Minimum = Convert.ToDecimal(Misc.C2F(-20));
-                        dlg.NumericUpDowns[1].Maximum = Convert.ToDecimal(Misc.C2F(50));
+                        dlg.NumericUpDowns[1].Minimum = Convert.ToDecimal(Misc.C2F(TC_Cold_Min));
+                        dlg.NumericUpDowns[1].Maximum = Convert.ToDecimal(Misc.C2F(TC_Cold_Max));
                         break;
                     default:
-                        dlg.NumericUpDowns[1].Minimum = Convert.ToDecimal(-20);
-                        dlg.NumericUpDowns[1].Maximum = Convert.ToDecimal(50);
+                        dlg.NumericUpDowns[1].Minimum = Convert.ToDecimal(TC_Cold_Min);
+                        dlg.NumericUpDowns[1].Maximum = Convert.ToDecimal(TC_Cold_Max);
                         break;
                 }
             };

@@ -10,7 +10,7 @@ namespace UT71X.Tests {
     /// </summary>
     public class USBMonitorTests {
         class Monitor : XP.SerialPortMonitor {
-            public Monitor(Guid[] ids) : base(ids, 0x1A86, 0x7523) {
+            public Monitor(Guid[] ids) : base(ids, Work.Dmm.USB_VID, Work.Dmm.USB_PID) {
             }
 
             /// <summary>
