@@ -34,10 +34,10 @@ namespace UT71X
         /// </summary>
         protected override void btnMeasureTC_Click(object sender, EventArgs e)
         {
-            ItemContent c1 = new ItemContent("Type", new List<string>() { "R", "S", "K", "E", "J", "T", "N", "B", "L", "U", "XK", "BP" });
-            ItemContent c2 = new ItemContent("Unit", new List<string>() { "℃", "℉" });
+            ItemContent cntType = new ItemContent("Type", new List<string>() { "R", "S", "K", "E", "J", "T", "N", "B", "L", "U", "XK", "BP" });
+            ItemContent cntUnit = new ItemContent("Unit", new List<string>() { "℃", "℉" });
 
-            XItemDialog dlg = new XItemDialog(new List<ItemContent>() { c1, c2 });
+            XItemDialog dlg = new XItemDialog(new List<ItemContent>() { cntType, cntUnit });
             dlg.Height = 160;
             dlg.Text = "Measure: TC";
             // The last reading, once one has arrived, gives the preselected type and unit.
@@ -54,8 +54,8 @@ namespace UT71X
         }
         protected override void btnSourceTC_Click(object sender, EventArgs e)
         {
-            ItemContent c1 = new ItemContent("Type", new List<string>() { "R", "S", "K", "E", "J", "T", "N", "B", "L", "U", "XK", "BP" });
-            ItemContent c2 = new ItemContent("Unit", new List<string>() { "℃", "℉" });
+            ItemContent cntType = new ItemContent("Type", new List<string>() { "R", "S", "K", "E", "J", "T", "N", "B", "L", "U", "XK", "BP" });
+            ItemContent cntUnit = new ItemContent("Unit", new List<string>() { "℃", "℉" });
 
             double min = 0;
             double max = 0;
@@ -71,10 +71,10 @@ namespace UT71X
             }
             // TEMP is passed before COLD, so NumericUpDowns[0] is TEMP and [1] is COLD. The
             // indices used below depend on this order.
-            NumberContent n1 = new NumberContent("COLD", new NumberContent.DoubleRange(min, max));
-            NumberContent n2 = new NumberContent("TEMP", new NumberContent.DoubleRange(-9999.99, 9999.99));
+            NumberContent cntCold = new NumberContent("COLD", new NumberContent.DoubleRange(min, max));
+            NumberContent cntTemperature = new NumberContent("TEMP", new NumberContent.DoubleRange(-9999.99, 9999.99));
 
-            XItemNumberDialog dlg = new XItemNumberDialog(new List<ItemContent>() { c1, c2 }, new List<NumberContent>() { n2, n1 });
+            XItemNumberDialog dlg = new XItemNumberDialog(new List<ItemContent>() { cntType, cntUnit }, new List<NumberContent>() { cntTemperature, cntCold });
             dlg.Height = 230;
             dlg.Text = "Measure: TC";
             // The last reading, once one has arrived, gives the starting values; one outside the

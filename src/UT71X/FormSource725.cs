@@ -85,13 +85,13 @@ namespace UT71X
 
             ItemContent cntUnit = new ItemContent("Unit", new List<string>() { "℃", "℉" });
 
-            double mix = 0;
+            double min = 0;
             double max = 0;
             // The cold-junction range is -20..50 ℃, expressed in ℉ when that unit is active.
-            mix = DmmData?.Unit == "℉" ? Misc.C2F(TC_Cold_Min) : TC_Cold_Min;
+            min = DmmData?.Unit == "℉" ? Misc.C2F(TC_Cold_Min) : TC_Cold_Min;
             max = DmmData?.Unit == "℉" ? Misc.C2F(TC_Cold_Max) : TC_Cold_Max;
 
-            NumberContent cntCold = new NumberContent("COLD", new NumberContent.DoubleRange(mix, max));
+            NumberContent cntCold = new NumberContent("COLD", new NumberContent.DoubleRange(min, max));
             NumberContent cntTemperature = new NumberContent("TEMP", new NumberContent.DoubleRange(-9999.99, 9999.99));
 
             // Temperature is NumericUpDowns[0] and cold is [1]; the handler and the command below

@@ -625,12 +625,12 @@ namespace UT71X
         {
             ItemContent item1 = new ItemContent("Type", new List<string>() { "R", "S", "K", "E", "J", "T", "N", "B", "L", "U" });
             ItemContent item2 = new ItemContent("Unit", new List<string>() { "℃", "℉" });
-            double lowTC, heightTC;
+            double lowTC, highTC;
             // The cold-junction limits are kept in ℃ and passed through C2F when the device unit
             // is ℉.
             lowTC = (this.DmmData?.Unit == "℉" ? XP.Misc.Misc.C2F(TC_Cold_Min) : TC_Cold_Min);
-            heightTC = (this.DmmData?.Unit == "℉" ? XP.Misc.Misc.C2F(TC_Cold_Max) : TC_Cold_Max);
-            NumberContent item3 = new NumberContent("COLD", new NumberContent.DoubleRange(lowTC, heightTC));
+            highTC = (this.DmmData?.Unit == "℉" ? XP.Misc.Misc.C2F(TC_Cold_Max) : TC_Cold_Max);
+            NumberContent item3 = new NumberContent("COLD", new NumberContent.DoubleRange(lowTC, highTC));
             NumberContent item4 = new NumberContent("TEMP", new NumberContent.DoubleRange(-9999.99, 9999.99));
             List<ItemContent> items = new List<ItemContent>() { item1, item2 };
             // TEMP is listed first, so NumericUpDowns[0] is the temperature and NumericUpDowns[1]

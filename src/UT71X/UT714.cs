@@ -243,7 +243,7 @@ namespace UT71X {
 			base.TakeMeasurreDisplayData( dmmData, displayData );
 			// 各种用到的临时变量先声明。
 			string valStr = string.Empty;
-			bool tpd = false;
+			bool parsed = false;
 			int decimals = 0;
 			string unit = string.Empty;
 			double val = 0.0;
@@ -265,23 +265,23 @@ namespace UT71X {
 			flags.Add( funInf.Text );
 			if (dmmData.Func == "mV" || dmmData.Func == "V") {
 				valStr = dmmData.Value;
-				tpd = double.TryParse( valStr, out val );
+				parsed = double.TryParse( valStr, out val );
 				// The else binds to the inner if, so decimals stays 0 when the value does not
 				// parse. Otherwise 54.9 gets 3 decimals, and 55 or -55 gets 2.
-				if (tpd) if (Math.Abs( val ) >= 55) decimals = 2; else decimals = 3;
+				if (parsed) if (Math.Abs( val ) >= 55) decimals = 2; else decimals = 3;
 				val = ConvertValue( ref valStr, funInf.Min, funInf.Max, 5, 0, 0, decimals );
 			} else if (dmmData.Func == RES_STR) {
 				strFun = dmmData.Func;
 				// Builds a flag from the second character of the resistance type plus "W", so the
 				// type needs at least two characters or the index throws. A second character of 4
 				// gives "4W".
-				var s = String.Format( "{0}W", dmmData.Res.Type[1] );
-				flags.Add( s );
+				var wires = String.Format( "{0}W", dmmData.Res.Type[1] );
+				flags.Add( wires );
 				valStr = dmmData.Value;
-				tpd = double.TryParse( valStr, out val );
+				parsed = double.TryParse( valStr, out val );
 				// For example, 499.99 keeps 2 decimals and 500 or more keeps 1, while an unparsed
 				// value leaves 0.
-				if (tpd) if (Math.Abs( val ) >= 500) decimals = 1; else decimals = 2;
+				if (parsed) if (Math.Abs( val ) >= 500) decimals = 1; else decimals = 2;
 				val = ConvertValue( ref valStr, funInf.Min, funInf.Max, 5, 0, 0, decimals );
 			} else if (dmmData.Func == "TC") {
 				// TC takes the unit reported by the instrument instead of the table unit.
@@ -412,7 +412,7 @@ namespace UT71X {
 			base.TakeSourceDisplayData( dmmData, displayData );
 			// 各种用到的临时变量先声明。
 			string valStr = string.Empty;
-			bool tpd = false;
+			bool parsed = false;
 			int decimals = 0;
 			string unit = string.Empty;
 			double val = 0.0;
@@ -435,14 +435,14 @@ namespace UT71X {
 			flags.Add( funInf.Text );
 			if (dmmData.Func == "mV") {
 				valStr = dmmData.Value;
-				tpd = double.TryParse( valStr, out val );
-				if (tpd) {
+				parsed = double.TryParse( valStr, out val );
+				if (parsed) {
 					// Decimals come from the last character of the Range reply: a final "0" gives
 					// 3 and any other digit gives 2. A non-digit throws FormatException, and an
 					// empty Range throws from Last().
-					var unitStr = dmmData.Range.Last().ToString();
-					int unitNum = Convert.ToInt32( unitStr );
-					if (unitNum == 0)
+					var rangeStr = dmmData.Range.Last().ToString();
+					int range = Convert.ToInt32( rangeStr );
+					if (range == 0)
 						decimals = 3;
 					else
 						decimals = 2;
@@ -450,8 +450,8 @@ namespace UT71X {
 				val = ConvertValue( ref valStr, funInf.Min, funInf.Max, 6, 0, 0, decimals );
 			} else if (dmmData.Func == "V") {
 				valStr = dmmData.Value;
-				tpd = double.TryParse( valStr, out val );
-				if (tpd) {
+				parsed = double.TryParse( valStr, out val );
+				if (parsed) {
 					// This is fixed at 4 whenever the value parses, and an unparsed value keeps 0.
 					decimals = 4;
 				}
@@ -459,8 +459,8 @@ namespace UT71X {
 			} else if (dmmData.Func == RES_STR) {
 				strFun = dmmData.Func;
 				valStr = dmmData.Value;
-				tpd = double.TryParse( valStr, out val );
-				if (tpd) {
+				parsed = double.TryParse( valStr, out val );
+				if (parsed) {
 					if (Math.Abs( val ) >= 500)
 						decimals = 1;
 					else

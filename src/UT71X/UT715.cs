@@ -89,9 +89,9 @@ namespace UT71X {
 			string unit = funInf.Unit;
 			flags.Add( dmmData.Mode );
 			flags.Add( funInf.Text );
-			bool tpd = double.TryParse( valStr, out val );
+			bool parsed = double.TryParse( valStr, out val );
 			if (dmmData.Func == "mV" || dmmData.Func == "V") {
-				if (tpd) {
+				if (parsed) {
 					if (!source) decimals = Math.Abs( val ) >= 55 ? 2 : 3;
 					else if (dmmData.Func == "V") decimals = 4;
 					else decimals = RangeDigit( dmmData ) == 0 ? 3 : 2;
@@ -100,13 +100,13 @@ namespace UT71X {
 			} else if (dmmData.Func == "mA" || dmmData.Func == "LOOP" || dmmData.Func == "SIM") {
 				val = ConvertValue( ref valStr, funInf.Min, funInf.Max, 5, 0, 0, 3 );
 			} else if ((dmmData.Func == "Freq" && source) || dmmData.Func == "PULS") {
-				if (tpd) {
+				if (parsed) {
 					int range = RangeDigit( dmmData );
 					decimals = range == 0 ? 2 : (range == 1 ? 1 : 0);
 				}
 				val = ConvertValue( ref valStr, funInf.Min, funInf.Max, 5, 0, 0, decimals );
 			} else if (dmmData.Func == "Freq") {
-				if (tpd) {
+				if (parsed) {
 					if (Math.Abs( val ) <= 100) decimals = 3;
 					else if (Math.Abs( val ) <= 1000) decimals = 5;
 					else if (Math.Abs( val ) <= 10000) decimals = 4;

@@ -308,8 +308,8 @@ namespace UT71X
             base.TakeMeasurreDisplayData(dmmData, displayData);
 
             var valstr = string.Empty;
-            bool resb = false;
-            int d = 0;
+            bool parsed = false;
+            int decimals = 0;
             var unit = string.Empty;
             double val = 0;
             var mode = string.Empty;
@@ -333,30 +333,30 @@ namespace UT71X
                 case "mV":
                 case "V":
                     valstr = dmmData.Value;
-                    resb = double.TryParse(valstr, out val);
-                    if (resb)
+                    parsed = double.TryParse(valstr, out val);
+                    if (parsed)
                     {
                         if (Math.Abs(val) >= 55)
-                            d = 2;
+                            decimals = 2;
                         else
-                            d = 3;
+                            decimals = 3;
                     }
-                    val = this.ConvertValue(ref valstr, funInf.Min, funInf.Max, 5, 0, 0, d);
+                    val = this.ConvertValue(ref valstr, funInf.Min, funInf.Max, 5, 0, 0, decimals);
                     break;
                 case RES_STR:
                     funstr = dmmData.Func;
-                    var repeat_str = string.Format("{0}W", dmmData.Res.Type[1]);
-                    flags.Add(repeat_str);
+                    var wires = string.Format("{0}W", dmmData.Res.Type[1]);
+                    flags.Add(wires);
                     valstr = dmmData.Value;
-                    resb = double.TryParse(valstr, out val);
-                    if (resb)
+                    parsed = double.TryParse(valstr, out val);
+                    if (parsed)
                     {
                         if (Math.Abs(val) >= 500)
-                            d = 1;
+                            decimals = 1;
                         else
-                            d = 2;
+                            decimals = 2;
                     }
-                    val = this.ConvertValue(ref valstr, funInf.Min, funInf.Max, 5, 0, 0, d);
+                    val = this.ConvertValue(ref valstr, funInf.Min, funInf.Max, 5, 0, 0, decimals);
                     break;
                 case "TC":
                     unit = dmmData.Unit;
@@ -368,9 +368,9 @@ namespace UT71X
                     flags.Add(valstr);
                     flags.Add(dmmData.TC.Cold);
                     if ((dmmData.TC.Type == "R") || (dmmData.TC.Type == "S"))
-                        d = 0;
+                        decimals = 0;
                     else
-                        d = 1;
+                        decimals = 1;
                     var funMax = funInf.Max;
                     var funMin = funInf.Min;
 
@@ -430,7 +430,7 @@ namespace UT71X
 
 
                     valstr = dmmData.TC.Temp;
-                    val = this.ConvertValue(ref valstr, funMin, funMax, 5, d, d, -1);
+                    val = this.ConvertValue(ref valstr, funMin, funMax, 5, decimals, decimals, -1);
                     #endregion
 
                     break;
@@ -446,64 +446,64 @@ namespace UT71X
                     valstr = dmmData.RTD.Res;
                     flags.Add(valstr);
 
-                    var funMax1 = funInf.Max;
-                    var funMin1 = funInf.Min;
+                    var rtdMax = funInf.Max;
+                    var rtdMin = funInf.Min;
 
                     if (dmmData.RTD.Type.ToUpper() == "PT100")
                     {
-                        funMax1 = 850;
-                        funMin1 = -200;
+                        rtdMax = 850;
+                        rtdMin = -200;
                     }
                     else if (dmmData.RTD.Type.ToUpper() == "PT200")
                     {
-                        funMax1 = 630;
-                        funMin1 = -200;
+                        rtdMax = 630;
+                        rtdMin = -200;
                     }
                     else if (dmmData.RTD.Type.ToUpper() == "PT500")
                     {
-                        funMax1 = 500;
-                        funMin1 = -200;
+                        rtdMax = 500;
+                        rtdMin = -200;
                     }
                     else if (dmmData.RTD.Type.ToUpper() == "PT1000")
                     {
-                        funMax1 = 650;
-                        funMin1 = -200;
+                        rtdMax = 650;
+                        rtdMin = -200;
                     }
                     else if (dmmData.RTD.Type.ToUpper() == "CU10")
                     {
-                        funMax1 = 260;
-                        funMin1 = -100;
+                        rtdMax = 260;
+                        rtdMin = -100;
                     }
                     else if (dmmData.RTD.Type.ToUpper() == "CU50")
                     {
-                        funMax1 = 150;
-                        funMin1 = -50;
+                        rtdMax = 150;
+                        rtdMin = -50;
                     }
                     else if (dmmData.RTD.Type.ToUpper() == "CU100")
                     {
-                        funMax1 = 150;
-                        funMin1 = -50;
+                        rtdMax = 150;
+                        rtdMin = -50;
                     }
                     else if (dmmData.RTD.Type.ToUpper() == "PT100-392")
                     {
-                        funMax1 = 630;
-                        funMin1 = -200;
+                        rtdMax = 630;
+                        rtdMin = -200;
                     }
                     else if (dmmData.RTD.Type.ToUpper() == "PT100-JIS")
                     {
-                        funMax1 = 630;
-                        funMin1 = -200;
+                        rtdMax = 630;
+                        rtdMin = -200;
                     }
                     else if (dmmData.RTD.Type.ToUpper() == "NI120")
                     {
-                        funMax1 = 260;
-                        funMin1 = -80;
+                        rtdMax = 260;
+                        rtdMin = -80;
                     }
-                    funMin1 = dmmData.Unit == "℉" ? XP.Misc.Misc.C2F(funMin1) : funMin1;
-                    funMax1 = dmmData.Unit == "℉" ? XP.Misc.Misc.C2F(funMax1) : funMax1;
+                    rtdMin = dmmData.Unit == "℉" ? XP.Misc.Misc.C2F(rtdMin) : rtdMin;
+                    rtdMax = dmmData.Unit == "℉" ? XP.Misc.Misc.C2F(rtdMax) : rtdMax;
 
                     valstr = dmmData.RTD.Temp;
-                    val = this.ConvertValue(ref valstr, funMin1, funMax1, 5, 0, 0, 1);
+                    val = this.ConvertValue(ref valstr, rtdMin, rtdMax, 5, 0, 0, 1);
                     flags.Add(valstr);
 
                     break;
@@ -523,24 +523,24 @@ namespace UT71X
                 case "mA":
                 case "LOOP":
                     valstr = dmmData.Value;
-                    d = 3;
-                    val = this.ConvertValue(ref valstr, funInf.Min, funInf.Max, 5, 0, 0, d);
+                    decimals = 3;
+                    val = this.ConvertValue(ref valstr, funInf.Min, funInf.Max, 5, 0, 0, decimals);
                     break;
                 case "Freq":
                     valstr = dmmData.Value;
-                    resb = double.TryParse(valstr, out val);
-                    if (resb)
+                    parsed = double.TryParse(valstr, out val);
+                    if (parsed)
                     {
                         if (Math.Abs(val) <= 100)
-                            d = 3;
+                            decimals = 3;
                         else if (Math.Abs(val) <= 1000)
-                            d = 5;
+                            decimals = 5;
                         else if (Math.Abs(val) <= 10000)
-                            d = 4;
+                            decimals = 4;
                         else if (Math.Abs(val) <= 100000)
-                            d = 3;
+                            decimals = 3;
                     }
-                    val = this.ConvertValue(ref valstr, funInf.Min, funInf.Max, 5, 0, 0, d);
+                    val = this.ConvertValue(ref valstr, funInf.Min, funInf.Max, 5, 0, 0, decimals);
                     break;
             }
 
@@ -561,8 +561,8 @@ namespace UT71X
             base.TakeSourceDisplayData(dmmData, displayData);
 
             var valstr = string.Empty;
-            bool resb = false;
-            int d = 0;
+            bool parsed = false;
+            int decimals = 0;
             var unit = string.Empty;
             double val = 0;
             var mode = string.Empty;
@@ -585,39 +585,39 @@ namespace UT71X
             {
                 case "mV":
                     valstr = dmmData.Value;
-                    resb = double.TryParse(valstr, out val);
-                    if (resb)
+                    parsed = double.TryParse(valstr, out val);
+                    if (parsed)
                     {
-                        var rang = dmmData.Range.Last().ToString();
-                        var im = Convert.ToInt32(rang);
-                        if (im == 0)
-                            d = 3;
+                        var rangeStr = dmmData.Range.Last().ToString();
+                        var range = Convert.ToInt32(rangeStr);
+                        if (range == 0)
+                            decimals = 3;
                         else
-                            d = 2;
+                            decimals = 2;
                     }
-                    val = this.ConvertValue(ref valstr, funInf.Min, funInf.Max, 6, 0, 0, d);
+                    val = this.ConvertValue(ref valstr, funInf.Min, funInf.Max, 6, 0, 0, decimals);
                     break;
                 case "V":
                     valstr = dmmData.Value;
-                    resb = double.TryParse(valstr, out val);
-                    if (resb)
+                    parsed = double.TryParse(valstr, out val);
+                    if (parsed)
                     {
-                        d = 4;
+                        decimals = 4;
                     }
-                    val = this.ConvertValue(ref valstr, funInf.Min, funInf.Max, 6, 0, 0, d);
+                    val = this.ConvertValue(ref valstr, funInf.Min, funInf.Max, 6, 0, 0, decimals);
                     break;
                 case RES_STR:
                     funstr = dmmData.Func;
                     valstr = dmmData.Value;
-                    resb = double.TryParse(valstr, out val);
-                    if (resb)
+                    parsed = double.TryParse(valstr, out val);
+                    if (parsed)
                     {
                         if (Math.Abs(val) >= 500)
-                            d = 1;
+                            decimals = 1;
                         else
-                            d = 2;
+                            decimals = 2;
                     }
-                    val = this.ConvertValue(ref valstr, funInf.Min, funInf.Max, 5, 0, 0, d);
+                    val = this.ConvertValue(ref valstr, funInf.Min, funInf.Max, 5, 0, 0, decimals);
                     break;
                 case "TC":
                     unit = dmmData.Unit;
@@ -629,9 +629,9 @@ namespace UT71X
                     flags.Add(valstr);
                     flags.Add(dmmData.TC.Cold);
                     if ((dmmData.TC.Type == "R") || (dmmData.TC.Type == "S"))
-                        d = 0;
+                        decimals = 0;
                     else
-                        d = 1;
+                        decimals = 1;
                     var funMax = funInf.Max;
                     var funMin = funInf.Min;
 
@@ -691,7 +691,7 @@ namespace UT71X
 
 
                     valstr = dmmData.TC.Temp;
-                    val = this.ConvertValue(ref valstr, funMin, funMax, 5, d, d, -1);
+                    val = this.ConvertValue(ref valstr, funMin, funMax, 5, decimals, decimals, -1);
                     #endregion
 
                     break;
@@ -707,64 +707,64 @@ namespace UT71X
                     valstr = dmmData.RTD.Res;
                     flags.Add(valstr);
 
-                    var funMax1 = funInf.Max;
-                    var funMin1 = funInf.Min;
+                    var rtdMax = funInf.Max;
+                    var rtdMin = funInf.Min;
 
                     if (dmmData.RTD.Type.ToUpper() == "PT100")
                     {
-                        funMax1 = 850;
-                        funMin1 = -200;
+                        rtdMax = 850;
+                        rtdMin = -200;
                     }
                     else if (dmmData.RTD.Type.ToUpper() == "PT200")
                     {
-                        funMax1 = 630;
-                        funMin1 = -200;
+                        rtdMax = 630;
+                        rtdMin = -200;
                     }
                     else if (dmmData.RTD.Type.ToUpper() == "PT500")
                     {
-                        funMax1 = 500;
-                        funMin1 = -200;
+                        rtdMax = 500;
+                        rtdMin = -200;
                     }
                     else if (dmmData.RTD.Type.ToUpper() == "PT1000")
                     {
-                        funMax1 = 650;
-                        funMin1 = -200;
+                        rtdMax = 650;
+                        rtdMin = -200;
                     }
                     else if (dmmData.RTD.Type.ToUpper() == "CU10")
                     {
-                        funMax1 = 260;
-                        funMin1 = -100;
+                        rtdMax = 260;
+                        rtdMin = -100;
                     }
                     else if (dmmData.RTD.Type.ToUpper() == "CU50")
                     {
-                        funMax1 = 150;
-                        funMin1 = -50;
+                        rtdMax = 150;
+                        rtdMin = -50;
                     }
                     else if (dmmData.RTD.Type.ToUpper() == "CU100")
                     {
-                        funMax1 = 150;
-                        funMin1 = -50;
+                        rtdMax = 150;
+                        rtdMin = -50;
                     }
                     else if (dmmData.RTD.Type.ToUpper() == "PT100-392")
                     {
-                        funMax1 = 630;
-                        funMin1 = -200;
+                        rtdMax = 630;
+                        rtdMin = -200;
                     }
                     else if (dmmData.RTD.Type.ToUpper() == "PT100-JIS")
                     {
-                        funMax1 = 630;
-                        funMin1 = -200;
+                        rtdMax = 630;
+                        rtdMin = -200;
                     }
                     else if (dmmData.RTD.Type.ToUpper() == "NI120")
                     {
-                        funMax1 = 260;
-                        funMin1 = -80;
+                        rtdMax = 260;
+                        rtdMin = -80;
                     }
-                    funMin1 = dmmData.Unit == "℉" ? XP.Misc.Misc.C2F(funMin1) : funMin1;
-                    funMax1 = dmmData.Unit == "℉" ? XP.Misc.Misc.C2F(funMax1) : funMax1;
+                    rtdMin = dmmData.Unit == "℉" ? XP.Misc.Misc.C2F(rtdMin) : rtdMin;
+                    rtdMax = dmmData.Unit == "℉" ? XP.Misc.Misc.C2F(rtdMax) : rtdMax;
 
                     valstr = dmmData.RTD.Temp;
-                    val = this.ConvertValue(ref valstr, funMin1, funMax1, 5, 0, 0, 1);
+                    val = this.ConvertValue(ref valstr, rtdMin, rtdMax, 5, 0, 0, 1);
                     flags.Add(valstr);
 
                     break;
@@ -785,25 +785,25 @@ namespace UT71X
                 case "LOOP":
                 case "SIM":
                     valstr = dmmData.Value;
-                    d = 3;
-                    val = this.ConvertValue(ref valstr, funInf.Min, funInf.Max, 5, 0, 0, d);
+                    decimals = 3;
+                    val = this.ConvertValue(ref valstr, funInf.Min, funInf.Max, 5, 0, 0, decimals);
                     break;
                 case "Freq":
                 case "PULS":
                     valstr = dmmData.Value;
-                    resb = double.TryParse(valstr, out val);
-                    if (resb)
+                    parsed = double.TryParse(valstr, out val);
+                    if (parsed)
                     {
-                        var rang = dmmData.Range.Last().ToString();
-                        var im = Convert.ToInt32(rang);
-                        if (im == 0)
-                            d = 2;
-                        else if (im == 1)
-                            d = 1;
+                        var rangeStr = dmmData.Range.Last().ToString();
+                        var range = Convert.ToInt32(rangeStr);
+                        if (range == 0)
+                            decimals = 2;
+                        else if (range == 1)
+                            decimals = 1;
                         else
-                            d = 0;
+                            decimals = 0;
                     }
-                    val = this.ConvertValue(ref valstr, funInf.Min, funInf.Max, 5, 0, 0, d);
+                    val = this.ConvertValue(ref valstr, funInf.Min, funInf.Max, 5, 0, 0, decimals);
                     break;
             }
 

@@ -571,7 +571,7 @@ namespace Work {
 
         #region Properties
 
-        #region xxxx
+        #region Options and Info
         public static DmmOptions Options { get; set; } = new DmmOptions();
         public DmmInfo Info { get; set; } = new DmmInfo();
         #endregion
@@ -648,12 +648,12 @@ namespace Work {
         // Private Fields
         private string recBuff;
 
-        // Prtotected Fields
+        // Protected Fields
         protected CommandPump commandPump = null;
         protected DmmData CurrDmmData = new DmmData();
         protected DisplayData CurrDisplayData = new DisplayData();
 
-        // Public Fileds
+        // Public Fields
         public string IDN { get; private set; } 
         #endregion
 
@@ -764,7 +764,7 @@ namespace Work {
         }
         private void nextCommand(XP.Command.Command cmd) {
             CurrentCmd = cmd;
-            bool isUpdateReault = false;
+            bool isUpdateResult = false;
 
             string str = Encoding.Default.GetString(cmd.Content);
             // CMD_END is never written to the port. It is a marker in the loop that, when reached,
@@ -773,10 +773,10 @@ namespace Work {
             if (str == CMD_END) {
                 CurrDisplayData.Reset();
                 if (CurrDmmData.Mode == Measure_Str) 
-                    isUpdateReault = TakeMeasurreDisplayData(CurrDmmData, CurrDisplayData);
-                else isUpdateReault = TakeSourceDisplayData(CurrDmmData, CurrDisplayData);
+                    isUpdateResult = TakeMeasurreDisplayData(CurrDmmData, CurrDisplayData);
+                else isUpdateResult = TakeSourceDisplayData(CurrDmmData, CurrDisplayData);
 
-                if (isUpdateReault)
+                if (isUpdateResult)
                     UpdateData?.Invoke(this, new DmmDataEventArgs(CurrDmmData, CurrDisplayData));
                 commandPump.Response(ResponseResult.Success);
             }
