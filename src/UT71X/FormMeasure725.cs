@@ -23,10 +23,10 @@ namespace UT71X
             base.InitControl();
 
             // Show only the buttons of the toolbars
-            foreach (var item in toolStripCmdMeasure.Items)
-                ((ToolStripItem)item).Visible = ((ToolStripItem)item).GetType().Name == typeof(ToolStripButton).Name;
-            foreach (var item in toolStripCmdSource.Items)
-                ((ToolStripItem)item).Visible = ((ToolStripItem)item).GetType().Name == typeof(ToolStripButton).Name;
+            foreach (ToolStripItem item in toolStripCmdMeasure.Items)
+                item.Visible = item.GetType().Name == typeof(ToolStripButton).Name;
+            foreach (ToolStripItem item in toolStripCmdSource.Items)
+                item.Visible = item.GetType().Name == typeof(ToolStripButton).Name;
         }
 
         /// <summary>

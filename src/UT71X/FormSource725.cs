@@ -27,9 +27,9 @@ namespace UT71X
             // Exact type-name comparison, so items of types derived from ToolStripButton are
             // hidden too.
             foreach (ToolStripItem item in this.toolStripCmdMeasure.Items)
-                item.Visible = (typeof(ToolStripButton).Name == item.GetType().Name) ? true : false;
+                item.Visible = (typeof(ToolStripButton).Name == item.GetType().Name);
             foreach (ToolStripItem item in this.toolStripCmdSource.Items)
-                item.Visible = (typeof(ToolStripButton).Name == item.GetType().Name) ? true : false;
+                item.Visible = (typeof(ToolStripButton).Name == item.GetType().Name);
         }
 
         protected override void btnMeasureTC_Click(object sender, EventArgs e)

@@ -115,16 +115,16 @@ namespace UT71X
             // Every plain ToolStripButton is hidden, while labels, separators and drop-down
             // buttons stay. The check compares exact type names, so a subclass of ToolStripButton
             // is not hidden.
-            foreach (var item in toolStripCmdMeasure.Items)
-                (item as ToolStripItem).Visible = (typeof(ToolStripButton).Name != (item as ToolStripItem).GetType().Name);
-            foreach (var item in toolStripCmdSource.Items)
-                (item as ToolStripItem).Visible = (typeof(ToolStripButton).Name != (item as ToolStripItem).GetType().Name);
+            foreach (ToolStripItem item in toolStripCmdMeasure.Items)
+                item.Visible = (typeof(ToolStripButton).Name != item.GetType().Name);
+            foreach (ToolStripItem item in toolStripCmdSource.Items)
+                item.Visible = (typeof(ToolStripButton).Name != item.GetType().Name);
 
             // The source strip also hides its drop-down buttons. showInfo makes percent and ramp
             // visible again while in Source mode.
-            foreach (var item in toolStripCmdSource.Items)
-                if (typeof(ToolStripDropDownButton).Name == (item as ToolStripItem).GetType().Name)
-                    (item as ToolStripItem).Visible = false;
+            foreach (ToolStripItem item in toolStripCmdSource.Items)
+                if (typeof(ToolStripDropDownButton).Name == item.GetType().Name)
+                    item.Visible = false;
         }
         private void AddGridHeader()
         {
@@ -341,10 +341,6 @@ namespace UT71X
             // Index is 1-based and follows the row count, so numbering restarts at 1 after
             // ClearDatas.
             var index = DataBinding.Count + 1;
-            var dateTime = displayData.Time;
-            var val = displayData.Value;
-            var valStr = displayData.ValStr;
-            var unit = displayData.Unit;
             string flags = string.Empty;
             // Each flag gets a trailing space, so {"A","B"} becomes "A B ".
             foreach (var item in displayData.Flags)
@@ -355,10 +351,10 @@ namespace UT71X
             d.Index = index;
             d.Mode = displayData.Mode;
             d.Fun = displayData.Fun;
-            d.DateTime = dateTime;
-            d.Value = val;
-            d.ValStr = valStr;
-            d.Unit = unit;
+            d.DateTime = displayData.Time;
+            d.Value = displayData.Value;
+            d.ValStr = displayData.ValStr;
+            d.Unit = displayData.Unit;
             d.Flags = flags;
 
             return d;

@@ -82,10 +82,9 @@ namespace XP
         private static void Loading(ToolStripMenuItem item, ComponentResourceManager resources) {
             if(item != null) {
                 resources.ApplyResources(item, item.Name);
-                var menu = item as ToolStripMenuItem;
-                if(menu.DropDownItems.Count > 0) {
+                if(item.DropDownItems.Count > 0) {
                     // Same rule as top-level menus: only menu items in dropdowns are walked.
-                    foreach(ToolStripItem d in menu.DropDownItems) {
+                    foreach(ToolStripItem d in item.DropDownItems) {
                         Loading(d as ToolStripMenuItem, resources);
                     }
                 }

@@ -169,7 +169,6 @@ namespace XP.Misc {
         /// cnt is the digit count; decimals are clamped to 0..cnt-1, then to minN..maxN.
         /// </summary>
         public static string DoubleToStr(double value, int cnt, int minN, int maxN) {
-            bool neg = value < 0;
             String str = string.Empty;
             int p = GetDotNum(value, cnt);
             p = Math.Max(0, Math.Min(cnt - 1, p));
@@ -186,9 +185,8 @@ namespace XP.Misc {
         public static string DoubleToStr(double value, int cnt, int dotNum) {
             bool neg = value < 0;
             String str = string.Empty;
-            int p = dotNum;
             // Formats the magnitude first so zero padding goes before the sign is added.
-            str = Math.Abs(value).ToString($"F{p}");
+            str = Math.Abs(value).ToString($"F{dotNum}");
             // Width cnt+1 counts the decimal point, e.g. 3.1, cnt 4, dotNum 2 gives "03.10".
             str = str.PadLeft(cnt + 1, '0');
             if(neg) str = $"-{str}";
@@ -211,13 +209,12 @@ namespace XP.Misc {
         /// Converts a base-unit value into the given prefix, e.g. 4700 with "k" gives 4.7.
         /// </summary>
         public static double GetValueWithUnit(double src, string unit) {
-            double v = src;
             double mul = 1;
             ValueAndUnit vau;
             if((vau = ValueAndUnit.Find(unit, ValueAndUnits)) != null) {
                 mul = 1 / vau.Value;
             }
-            return v*mul;
+            return src*mul;
         }
 
         /// <summary>

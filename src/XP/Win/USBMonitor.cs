@@ -106,7 +106,6 @@ namespace XP.Win {
         }
 
         bool matchAndDispatchChangedDevice(string deviceID, Guid guid, IntPtr WParam) {
-            List<DeviceInfo> devInfoList = new List<DeviceInfo>();
             bool dispatched = false;
 
             uint hDevInfo = 0;
@@ -118,7 +117,6 @@ namespace XP.Win {
             } else {
                 API.Device.SP_DEVINFO_DATA devInfoData = new API.Device.SP_DEVINFO_DATA();
                 for(UInt32 i = 0; API.Device.SetupDiEnumDeviceInfo(hDevInfo, i, devInfoData); i++) {
-                    DeviceInfo devInfo = new DeviceInfo();
                     UInt32 RequiredSize;
                     // A 256-byte buffer for the instance ID; longer IDs make the call fail and the
                     // device is skipped.
@@ -163,10 +161,9 @@ namespace XP.Win {
             string s = string.Empty;
             API.Device.DEV_BROADCAST_HDR broadCast = new API.Device.DEV_BROADCAST_HDR();
             Marshal.PtrToStructure(LParam, broadCast);
-            switch((uint)broadCast.dbch_devicetype) {
+            switch(broadCast.dbch_devicetype) {
                 case API.Device.DBT_DEVTYP.DBT_DEVTYP_DEVICEINTERFACE:
-                    string DeviceName = Marshal.PtrToStringAuto(IntPtr.Add(LParam, 28));
-                    s = DeviceName;
+                    s = Marshal.PtrToStringAuto(IntPtr.Add(LParam, 28));
                     break;
                 default:
                     break;
@@ -295,8 +292,6 @@ namespace XP.Win {
         /// Always returns true; missing properties come back as empty strings.
         /// </summary>
         private static bool getDetails(DeviceInfo portInfo, uint devinfo, API.Device.SP_DEVINFO_DATA devInfoData, uint WParam = 0x8000) {
-            bool result = false;
-
             portInfo.FriendName = getProperty(devinfo, devInfoData, API.Device.SPDRP_FRIENDLYNAME);
             if(WParam == 0x8000)
                 portInfo.PhysName = getProperty(devinfo, devInfoData, API.Device.SPDRP_PHYSICAL_DEVICE_OBJECT_NAME);
@@ -307,9 +302,7 @@ namespace XP.Win {
             portInfo.VID = vid;
             portInfo.PID = pid;
 
-            result = true;
-
-            return result;
+            return true;
         }
 
         static string getProperty(uint devinfo, API.Device.SP_DEVINFO_DATA devInfoData, uint property) {
