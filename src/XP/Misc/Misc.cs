@@ -196,7 +196,7 @@ namespace XP.Misc {
         /// <summary>
         /// Factor for a prefix; unknown prefixes give 1.
         /// </summary>
-        public static double GetMulWidthUnit(string unit) {
+        public static double GetMulWithUnit(string unit) {
             double mul = 1;
             ValueAndUnit d;
             if((d=ValueAndUnit.Find(unit, ValueAndUnits)) != null) {
